@@ -1,0 +1,7 @@
+namespace Vissengids.Core
+{
+    public enum FishType
+    {
+        SaltWater, FreshWater, FreshAndSalt, None
+    }
+}

@@ -1,0 +1,9 @@
+namespace Vissengids.Core
+{
+    public enum ScoreType
+    {
+        Negative,
+        Neutral,
+        Positive
+    }
+}

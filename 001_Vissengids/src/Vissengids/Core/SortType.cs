@@ -1,0 +1,8 @@
+namespace Vissengids.Core
+{
+    public enum SortType
+    {
+        Abc,
+        Family
+    }
+}

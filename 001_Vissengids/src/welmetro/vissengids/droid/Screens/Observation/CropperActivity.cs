@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using Android.App;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.Views;
+using Android.Widget;
+using Android.Webkit;
+using welmetro.vissengids.droid.UI.Elements;
+using Com.Isseiaoki.Simplecropview;
+using Com.Isseiaoki.Simplecropview.Callback;
+using Zaldenia.Android.Base.Base;
+using Zaldenia.Android.UI;
+using Zaldenia.Android.Utils;
+using Zaldenia.Core.Attributes;
+using Vissengids.Core;
+using Vissengids.Core.ViewModels.Observations.Photo;
+using welmetro.vissengids.droid.Screens.Common;
+using Zaldenia.Core.Controllers;
+
+namespace welmetro.vissengids.droid.Screens.Observation
+{
+    [Activity(Theme = "@style/MyTheme", ScreenOrientation = ScreenOrientation.Portrait, ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.KeyboardHidden)]
+    [ViewType(ViewType.ImageCropper)]
+    public class CropperActivity : BaseActivity<CropperViewModel>
+    {
+        private LinearLayout _view;
+        private AppNavigationBar _topBar;
+        private CropImageView _cropper;
+        private TextView _cropInstruction;
+        private AppButton _scan;
+        private AppIconButton _new;
+
+        private void OnScanClick(object sender, EventArgs e)
+        {
+            ViewModel.IsLoading = true;
+
+            var tempFile = new Java.IO.File(CacheDir,$"cropped_{System.DateTime.Now.Ticks}");     
+            Console.WriteLine(tempFile.AbsolutePath);
+            var uri = Android.Net.Uri.FromFile(tempFile);
+                    
+            var cropCallback = new CropCallBack();
+            cropCallback.OnErrorDo(() => 
+            {
+                //If something wrong occured and cropping failed then just cancel
+                tempFile?.Delete();
+                ViewModel.IsLoading = false;
+            });
+
+            var saveCallBack = new SaveCallBack();
+            saveCallBack.OnErrorDo(() => 
+            {
+                //If something wrong occured and cropping failed then just cancel
+                ViewModel.IsLoading = false;
+            });
+            saveCallBack.OnSuccessDo(async (obj) => 
+            {
+                //Take success results
+                Console.WriteLine(obj.Path);
+                
+                using(var img = await BitmapFactory.DecodeFileAsync(obj.Path))
+                {
+                    if (img != null)
+                    {
+                        using (var stream = new System.IO.MemoryStream())
+                        {
+                            var result = await img.CompressAsync(Bitmap.CompressFormat.Jpeg, 100, stream);
+                            var bytes = stream.ToArray();
+
+                            ViewModel?.C_SetCroppedImage?.Execute(bytes);
+                                
+                            img.Recycle();
+                            
+                            //Cleanup temp file
+                            tempFile?.Delete();
+                        }
+                    }
+                }
+
+                ViewModel.IsLoading = false;
+            });
+
+            _cropper.StartCrop(uri, cropCallback, saveCallBack);
+        }
+
+        private void OnNewClick(object sender, EventArgs e)
+        {
+            ViewModel.C_Cancel?.Execute();
+        }
+
+        protected override async void DataLoaded()
+        {
+            _topBar.Title = ViewModel.Title;
+
+            string path = await FileController.GetFilePath("temp_file");
+            var filePath = Android.Net.Uri.FromFile(new Java.IO.File(path));
+
+            _cropper.StartLoad(filePath, new LoadCallback(() => OnError(), () => OnSuccess()));
+
+            _cropInstruction.Text = ViewModel.T_CropInfo;
+            _scan.Text = ViewModel.T_ScanFish;
+            _new.SetInfo(Drawables.IconClose, ViewModel.T_AnotherPhoto);
+        }
+
+        private void OnError()
+        {
+
+        }
+
+        private void OnSuccess()
+        {
+        }
+
+        private class LoadCallback : Java.Lang.Object, Com.Isseiaoki.Simplecropview.Callback.ILoadCallback
+        {
+            public LoadCallback(Action error, Action success)
+            {
+                _error = error;
+                _success = success;
+            }
+            
+            public void OnError()
+            {
+                _error.Invoke();
+            }
+
+            public void OnSuccess()
+            {
+                _success.Invoke();
+            }
+
+            private Action _error {get; set;}
+            private Action _success {get; set;}
+        }
+    }
+
+}

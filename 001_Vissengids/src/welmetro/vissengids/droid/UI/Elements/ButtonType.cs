@@ -1,0 +1,9 @@
+namespace welmetro.vissengids.droid.UI.Elements
+{
+	public enum ButtonType
+	{
+		Default,
+		Inverted,
+		Cancel,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Zaldenia.Android.Location.Contracts
+{
+    public interface ILocationActivity
+    {
+        void InitializeLocationPermission();
+        void StartLocationManager();
+        void StopLocationManager();
+    }
+}

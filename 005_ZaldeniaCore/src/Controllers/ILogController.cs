@@ -1,0 +1,4 @@
+namespace Zaldenia.Core.Controllers
+{
+    public delegate void LogEventHandler(object sender, LogEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Zaldenia.Core.Controllers
+{
+    public delegate void OnIsLoadingChangedEventHandler(object sender, OnIsLoadingChangedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Zaldenia.Core.Controllers
+{
+    public delegate void TrackingRequestEventHandler(object sender, TrackingRequestEventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace Zaldenia.Core.DAL.Data
+{
+    public enum DataResponseType
+    {
+        Succes,
+        Error,
+        Message
+    }
+}

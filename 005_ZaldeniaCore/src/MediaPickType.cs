@@ -1,0 +1,16 @@
+/*
+ * Flags for media sources, so Camera | Library is 3; None is 0.
+ */
+using System;
+
+namespace Zaldenia.Core
+{
+    [Flags]
+    public enum MediaPickType
+    {
+        None = 0,
+        Camera = 1,
+        Library = 2,
+        ImportFromService = 4
+    }
+}

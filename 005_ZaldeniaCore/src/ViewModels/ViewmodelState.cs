@@ -1,0 +1,4 @@
+namespace Zaldenia.Core.ViewModels
+{
+    public enum ViewmodelState { New, Recycled }
+}
