@@ -1,5 +1,5 @@
 /*
- * GPS request kinds, numbered in declaration order from None (0) to SignificantChanges (4).
+ * GPS request kinds, numbered in declaration order from None (0) to Medium (6).
  */
 namespace Zaldenia.Core
 {
@@ -9,6 +9,8 @@ namespace Zaldenia.Core
         Start,
         Stop,
         Once,
-        SignificantChanges
+        SignificantChanges,
+        HighAccuracy,
+        Medium
     }
 }

@@ -1,5 +1,6 @@
 /*
- * Flags for media sources, so Camera | Library is 3; None is 0.
+ * Flags for media sources, so Camera | Library is 3; None is 0. Observation is an image that
+ * another app shared.
  */
 using System;
 
@@ -11,6 +12,7 @@ namespace Zaldenia.Core
         None = 0,
         Camera = 1,
         Library = 2,
-        ImportFromService = 4
+        ImportFromService = 4,
+        Observation = 8
     }
 }

@@ -36,6 +36,15 @@ namespace Zaldenia.Core
 	    CreditCardExpirationDateInput,
 	    CreditCardSecurityCodeInput,
 	    Gender,
-	    Radio
+	    Radio,
+	    Cell,
+	    Image,
+	    LinkButton,
+	    ComplexText,
+	    CheckBoxWithReadMore,
+	    EmptyUnderLine,
+	    Info,
+	    TitleOnTop,
+	    Square
 	}
 }

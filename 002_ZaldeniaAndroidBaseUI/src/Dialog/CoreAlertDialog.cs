@@ -110,7 +110,7 @@ namespace Zaldenia.Android.Base.UI.Dialog
                         OnDivider?.Invoke(this, false);
                     }
                     break;
-                case DialogType.List:
+                case DialogType.MultipleItemsDialog:
 
                     // List dialogs show no buttons; OnDivider false is only raised if a negative
                     // view exists.
@@ -126,7 +126,7 @@ namespace Zaldenia.Android.Base.UI.Dialog
                         OnDivider?.Invoke(this, false);
                     }
                     break;
-                case DialogType.BinaryChoice:
+                case DialogType.OkCancelDialog:
                     // Both buttons are shown whenever their views exist, even if the matching
                     // command is null.
                     if (PositiveButton != null)
@@ -147,7 +147,7 @@ namespace Zaldenia.Android.Base.UI.Dialog
                         OnDivider?.Invoke(this, true);
                     }
                     break;
-                case DialogType.Warning:
+                case DialogType.OkDialog:
                     // Single-button dialog: the positive view gets the positive command, or the
                     // negative one when there is none, and the negative view is hidden.
                     if (PositiveButton != null)

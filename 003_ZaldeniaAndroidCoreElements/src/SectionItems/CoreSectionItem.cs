@@ -42,10 +42,10 @@ namespace Zaldenia.Android.CoreElements.SectionItems
             switch (_sectionItem.Type)
             {
                 case Core.SectionItemType.Text:
-                case Core.SectionItemType.Password:
-                case Core.SectionItemType.Email:
-                case Core.SectionItemType.MultilineText:
-                case Core.SectionItemType.Number:
+                case Core.SectionItemType.SecureInput:
+                case Core.SectionItemType.EmailInput:
+                case Core.SectionItemType.MultilineInput:
+                case Core.SectionItemType.NumberInput:
                     _view = ViewUtils.FindView(_viewGroup, typeof(CoreEditText));
 
                     if(_view != null && _view is CoreEditText editText)
@@ -60,17 +60,17 @@ namespace Zaldenia.Android.CoreElements.SectionItems
 
                         switch (_sectionItem.Type)
                         {
-                            case Core.SectionItemType.Password:
+                            case Core.SectionItemType.SecureInput:
                                 editText.EditView.TransformationMethod = new PasswordTransformationMethod();
                                 editText.EditView.InputType = global::Android.Text.InputTypes.ClassText |
                                                               global::Android.Text.InputTypes.TextVariationPassword |
                                                               global::Android.Text.InputTypes.TextFlagNoSuggestions;
                                 break;
-                            case Core.SectionItemType.Email:
+                            case Core.SectionItemType.EmailInput:
                                 editText.EditView.InputType = global::Android.Text.InputTypes.ClassText |
                                                               global::Android.Text.InputTypes.TextVariationEmailAddress;
                                 break;
-                            case Core.SectionItemType.Number:
+                            case Core.SectionItemType.NumberInput:
                                 editText.EditView.InputType = global::Android.Text.InputTypes.ClassNumber |
                                                               global::Android.Text.InputTypes.NumberFlagDecimal;
                                 break;
@@ -80,10 +80,10 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                             editText.EditView.ImeOptions = _sectionItem.ParentSection.Items
                                                                        .SkipUntil(i => i == _sectionItem)
                                                                        .Any(i => (i.Type == Core.SectionItemType.Text ||
-                                                                                 i.Type == Core.SectionItemType.Email ||
-                                                                                 i.Type == Core.SectionItemType.Number ||
-                                                                                 i.Type == Core.SectionItemType.MultilineText ||
-                                                                                 i.Type == Core.SectionItemType.Password) &&
+                                                                                 i.Type == Core.SectionItemType.EmailInput ||
+                                                                                 i.Type == Core.SectionItemType.NumberInput ||
+                                                                                 i.Type == Core.SectionItemType.MultilineInput ||
+                                                                                 i.Type == Core.SectionItemType.SecureInput) &&
                                                                                  i.IsEnabled) ?
                                                                        ImeAction.Next :
                                                                        ImeAction.Done;
@@ -95,7 +95,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                 case Core.SectionItemType.Cell:
                 case Core.SectionItemType.Image:
                     break;
-                case Core.SectionItemType.CheckBox:
+                case Core.SectionItemType.Checkbox:
                     _view = ViewUtils.FindView(_viewGroup, typeof(CoreCheckBox));
 
                     if (_view != null)
@@ -169,13 +169,13 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                     break;
 
                 case Core.SectionItemType.TitleOnTop:
-                case Core.SectionItemType.Spacer:
+                case Core.SectionItemType.Spacing:
                     isCustomView = true;
                     break;
 
                 case Core.SectionItemType.Square:
                     break;
-                case Core.SectionItemType.RadioButton:
+                case Core.SectionItemType.Radio:
                     _view = ViewUtils.FindView(_viewGroup, typeof(CoreRadioButton));
 
                     if (_view != null)
@@ -274,7 +274,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
 
             switch (_sectionItem.Type)
             {
-                case Core.SectionItemType.CheckBox:
+                case Core.SectionItemType.Checkbox:
                     (_view as CoreCheckBox)?.SetEnabled(_sectionItem.IsEnabled);
                     break;
                 case Core.SectionItemType.Switch:
@@ -300,10 +300,10 @@ namespace Zaldenia.Android.CoreElements.SectionItems
             switch (_sectionItem.Type)
             {
                 case Core.SectionItemType.Text:
-                case Core.SectionItemType.Password:
-                case Core.SectionItemType.Email:
-                case Core.SectionItemType.MultilineText:
-                case Core.SectionItemType.Number:
+                case Core.SectionItemType.SecureInput:
+                case Core.SectionItemType.EmailInput:
+                case Core.SectionItemType.MultilineInput:
+                case Core.SectionItemType.NumberInput:
                     if (_view != null)
                     {
                         if (_view is CoreEditText editText)
@@ -346,10 +346,10 @@ namespace Zaldenia.Android.CoreElements.SectionItems
             switch (_sectionItem.Type)
             {
                 case Core.SectionItemType.Text:
-                case Core.SectionItemType.Password:
-                case Core.SectionItemType.Email:
-                case Core.SectionItemType.MultilineText:
-                case Core.SectionItemType.Number:
+                case Core.SectionItemType.SecureInput:
+                case Core.SectionItemType.EmailInput:
+                case Core.SectionItemType.MultilineInput:
+                case Core.SectionItemType.NumberInput:
 
                     if (_view != null)
                     {
@@ -362,7 +362,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                         }
                     }
                     break;
-                case Core.SectionItemType.CheckBox:
+                case Core.SectionItemType.Checkbox:
                     if (_view != null)
                     {
                         if (_view is CoreCheckBox checkBox)
@@ -380,7 +380,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                         }
                     }
                     break;
-                case Core.SectionItemType.RadioButton:
+                case Core.SectionItemType.Radio:
                     if (_view != null)
                     {
                         if (_view is CoreRadioButton radioButton)

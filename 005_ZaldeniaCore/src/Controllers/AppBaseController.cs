@@ -1,98 +1,31 @@
-using System;
-using Zaldenia.DI;
+using Zaldenia.Core.BL.Contracts;
+using PCLStorage;
 
 namespace Zaldenia.Core.Controllers
 {
-	public class PrintInteractionRequestEventArgs : InteractionRequestEventArgs
+	public abstract class AppBaseController
 	{
-		public PrintInteractionRequestEventArgs()
+		public static AppBaseController Instance;
+
+		protected AppBaseController()
 		{
-			Type = InteractionType.Print;
+			Instance = this;
 		}
 
-		public string Title { get; set; }
-		public string Text { get; set; }
-	}
-
-	public class SnackbarInteractionRequestEventArgs : InteractionRequestEventArgs	{
-
-		public SnackbarInteractionRequestEventArgs()
+		public virtual void OnEnterBackground()
 		{
-			Type = InteractionType.Snackbar;
 		}
 
-		public string Message { get; set; }
-		public Commands.ZaldeniaCommand Command { get; set; }
-		public SnackbarDuration Duration { get; set; }
-		public Object CustomType { get; set; }
-	}
-
-	public class RequestPermissionEventArgs : InteractionRequestEventArgs
-	{
-		public LocationType LocationType { get; set; } = LocationType.WhenInUse;
-		public RequestPermissionEventArgs()
+		public virtual void OnEnterForeground()
 		{
-			Type = InteractionType.RequestPermission;
 		}
 
-		public PermissionType PermissionTypes { get; set; }
-		public Action<PermissionType> Callback { get; set; }
-		public Action OnReRequestPermission { get; set; }
-	}
-
-	// Open App Interaction
-	public class OpenAppInteractionEventArgs : InteractionRequestEventArgs
-	{
-		public OpenAppInteractionEventArgs()
+		public virtual void OnApplicationStart()
 		{
-			Type = InteractionType.OpenApp;
 		}
 
-		public string Url { get; set; }
-		public string AppID { get; set; }
-		public string PackageName { get; set; }
-	}
-
-	public class ActionSheetEventArgs : InteractionRequestEventArgs
-	{
-		public ActionSheetEventArgs()
+		public virtual void OnApplicationClose()
 		{
-			Type = InteractionType.ActionSheet;
-		}
-
-		public ViewModels.Contracts.ActionSheetViewModel ViewModel { get; set; }
-	}
-
-
-	// Biometrics
-	public class GetAvailableBioMetricsEventArgs : InteractionRequestEventArgs	{
-
-		public Action<BiometricType> Callback { get; set; }
-
-		public GetAvailableBioMetricsEventArgs()
-		{
-			Type = InteractionType.GetAvailableBioMetrics;
-		}
-	}
-
-	public class AuthenticateWithBiometricsEventArgs : InteractionRequestEventArgs {
-
-		public BiometricType BiometricType { get; set; }
-
-		public Action<bool> Callback { get; set; }
-		public Action Cancel { get; set; }
-
-		public AuthenticateWithBiometricsEventArgs()
-		{
-			Type = InteractionType.AuthenticateWithBiometrics;
-		}
-	}
-
-	public class CancelBiometricsEventArgs : InteractionRequestEventArgs
-	{
-		public CancelBiometricsEventArgs()
-		{
-			Type = InteractionType.CancelBiometrics;
 		}
 	}
 }

@@ -40,17 +40,17 @@ namespace Zaldenia.Core.Controllers
             return LastNavigationResult?.NavigationParameters?.BaseViewModel;
         }
 
-        public virtual NavigationEventArgs Navigate<TViewModelType>(ViewModel sender, object parameter, NavigationSourceType sourceType, NavigationActions navigationActions) where TViewModelType : ViewModel, new()
+        public virtual NavigationEventArgs Navigate<TViewModelType>(ViewModel sender, object parameter = null, NavigationSourceType sourceType = NavigationSourceType.Default, NavigationActions navigationActions = null) where TViewModelType : ViewModel, new()
         {
             return DoNavigate(sender, typeof(TViewModelType), parameter, sourceType, navigationActions);
         }
 
-        public virtual NavigationEventArgs Navigate<TViewType, TViewModelType>(ViewModel sender, object parameter, NavigationSourceType sourceType, NavigationActions navigationActions) where TViewModelType : ViewModel, new()
+        public virtual NavigationEventArgs Navigate<TViewType, TViewModelType>(ViewModel sender, object parameter = null, NavigationSourceType sourceType = NavigationSourceType.Default, NavigationActions navigationActions = null) where TViewModelType : ViewModel, new()
         {
             return DoNavigate(sender, typeof(TViewModelType), parameter, sourceType, navigationActions, typeof(TViewType));
         }
 
-        public virtual NavigationEventArgs Navigate(ViewModel sender, object viewType, object parameter, NavigationSourceType sourceType, NavigationActions navigationActions)
+        public virtual NavigationEventArgs Navigate(ViewModel sender, object viewType, object parameter = null, NavigationSourceType sourceType = NavigationSourceType.Default, NavigationActions navigationActions = null)
         {
             return DoNavigate(sender, viewType, parameter, sourceType, navigationActions);
         }

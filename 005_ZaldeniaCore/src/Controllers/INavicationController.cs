@@ -17,6 +17,8 @@ namespace Zaldenia.Core.Controllers
         PopupClose,
 		Wizard,
         Dialog,
+        ClearBackStack,
+        StartNewActivity,
     }
 
     public enum BackRequestType
@@ -24,6 +26,7 @@ namespace Zaldenia.Core.Controllers
         Default,
         PopupClose,
         BackToMain,
-        BackToViewType
+        BackToViewType,
+        System
     }
 }

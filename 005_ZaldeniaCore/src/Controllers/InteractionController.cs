@@ -170,7 +170,7 @@ namespace Zaldenia.Core.Controllers
         /// <summary>
         /// Pick a media file from the devices' library
         /// </summary>
-        public static void PickMedia(object Sender, string Title, string Body, string[] MimeTypes, MediaPickType AllowedTypes, Action<MediaInteractionPickedEventArgs> OnSuccess, bool ShowCancelButton = true, bool useFrontCamera = false)
+        public static void PickMedia(object Sender, string Title, string Body, string[] MimeTypes, MediaPickType AllowedTypes, Action<MediaInteractionPickedEventArgs> OnSuccess, bool ShowCancelButton = true, bool useFrontCamera = false, bool fillSize = false)
         {
             InvokeInteractionRequest(Sender, new MediaInteractionRequestEventArgs
             {
@@ -180,7 +180,8 @@ namespace Zaldenia.Core.Controllers
                 AllowedTypes = AllowedTypes,
                 OnSuccess = OnSuccess,
                 ShowCancelButton = ShowCancelButton,
-                UseFrontCamera = useFrontCamera
+                UseFrontCamera = useFrontCamera,
+                FillSize = fillSize
             });
         }
 

@@ -35,6 +35,7 @@ namespace Zaldenia.Core.Controllers
 		public MediaPickType AllowedTypes { get; set; }
 		public bool ShowCancelButton { get; set; }
 		public bool UseFrontCamera { get; set; }
+		public bool FillSize { get; set; }
 
         [Translate("Common_InteractionMediaCamera")]
         public string T_Camera { get; set; }

@@ -13,7 +13,6 @@ using Zaldenia.Core.DL.Contracts;
 using Zaldenia.Core.SAL.BL;
 using Newtonsoft.Json;
 using PCLStorage;
-using Plugin.EmbeddedResource;
 using FileAccess = PCLStorage.FileAccess;
 
 namespace Zaldenia.Core.Controllers
@@ -60,7 +59,7 @@ namespace Zaldenia.Core.Controllers
 				//only load local translates if DB is empty
 				if (!Translations.Any() && !string.IsNullOrWhiteSpace(ResourceName))
 				{
-					var list = JsonConvert.DeserializeObject<TranslateResponse<T>>(ResourceLoader.GetEmbeddedResourceString(typeof(T).GetTypeInfo().Assembly, ResourceName));
+					var list = JsonConvert.DeserializeObject<TranslateResponse<T>>(ModulesUtils.GetEmbeddedResource(ResourceName, typeof(T).GetTypeInfo().Assembly.FullName));
 					Translations = list.List.ToArray();
 
 					if (Database != null)

@@ -1,5 +1,5 @@
 /*
- * Types with a Text caption; InternalSetTranslations accepts any of them.
+ * Marks the types whose T_ properties InternalSetTranslations fills.
  */
 using Zaldenia.Core.BL.Contracts;
 
@@ -7,6 +7,5 @@ namespace Zaldenia.Core.ViewModels.Contracts
 {
     public interface ITranslatable
     {
-        string Text { get; set; }
     }
 }

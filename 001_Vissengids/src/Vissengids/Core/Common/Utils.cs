@@ -2,7 +2,6 @@ using System;
 using PCLStorage;
 using Zaldenia.Core.Common;
 using Zaldenia.Core.Controllers;
-using Zaldenia.Core.Modules;
 using ApiException = Zaldenia.Core.SAL.Exceptions.ApiException;
 
 namespace Vissengids.Core.Common

@@ -31,7 +31,7 @@ namespace Vissengids.Core.BL.Helpers
             ViewModel = viewModel;
 
             C_TryOpenFileObservation = new Command(DoTryOpenFileObservation);
-            C_OpenFileObservation = new RequestPermissionCommand<AppViewModel>(PermissionType.ExternalStorageWrite | PermissionType.Camera, ViewModel, OnPermissionGranted);
+            C_OpenFileObservation = new RequestPermissionCommand<AppViewModel>(PermissionType.FileSystemWrite | PermissionType.Camera, ViewModel, OnPermissionGranted);
         }
 
         private void DoTryOpenFileObservation(object obj)
@@ -60,9 +60,9 @@ namespace Vissengids.Core.BL.Helpers
             bool hasAccess = false;
             var mediaType = MediaPickType.None;
             
-            if (typesGranted.HasFlag(PermissionType.ExternalStorageWrite))
+            if (typesGranted.HasFlag(PermissionType.FileSystemWrite))
             {
-                mediaType |= MediaPickType.ExternalGallery;
+                mediaType |= MediaPickType.Library;
                 hasAccess = true;
                 HasFileSystemAccess = true;
             }

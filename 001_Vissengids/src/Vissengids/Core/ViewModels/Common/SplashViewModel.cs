@@ -12,7 +12,6 @@ using Zaldenia.Core.Attributes;
 using Zaldenia.Core.Common;
 using Zaldenia.Core.Controllers;
 using Zaldenia.Core.DL;
-using Zaldenia.Core.Modules;
 using Zaldenia.Core.ViewModels;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;

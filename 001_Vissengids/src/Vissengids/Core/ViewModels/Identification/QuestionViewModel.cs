@@ -84,7 +84,7 @@ namespace Vissengids.Core.ViewModels.Identification
             C_QuestionTapped = new Command(OnNext);
 
             C_CloseTapped = new ZaldeniaCommand(o => 
-                GoBack(BackRequestType.Manual));
+                GoBack(BackRequestType.Default));
 
             C_ImageTapped = new ZaldeniaCommand(o =>
             {

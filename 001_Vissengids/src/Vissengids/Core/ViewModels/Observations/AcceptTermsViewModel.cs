@@ -59,7 +59,7 @@ namespace Vissengids.Core.ViewModels.Observations
         }
 
         private void DoReadPrivacy(object obj) =>
-            Navigate(ViewType.Html, HtmlPages.Privacy, NavigationSourceType.Modal);
+            Navigate(ViewType.Html, HtmlPages.Privacy, NavigationSourceType.Popup);
 
         private void DoToggleTermsAccepted(object obj) => TermsAccepted = !TermsAccepted;
 

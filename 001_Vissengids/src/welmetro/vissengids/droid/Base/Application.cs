@@ -49,14 +49,14 @@ namespace welmetro.vissengids.droid.Base
 
         private void OnGpsRequest(object sender, GpsRequestEventArgs e)
         {
-            if (e.Type == GpsType.High || e.Type == GpsType.Medium)
+            if (e.Type == GpsType.HighAccuracy || e.Type == GpsType.Medium)
             {
                 if (CurrentActivity.HasLocationPermission())
                 {
                     (CurrentActivity as ILocationActivity)?.StartLocationManager();
                 }
             }
-            else if (e.Type == GpsType.None)
+            else if (e.Type == GpsType.Stop)
             {
                 (CurrentActivity as ILocationActivity)?.StopLocationManager();
             }

@@ -23,7 +23,6 @@ using Zaldenia.Core;
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.Common;
 using Zaldenia.Core.Controllers;
-using Zaldenia.Core.Modules;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -131,7 +130,7 @@ namespace Zaldenia.Android.Base.Base
             {
                 // The request ID is passed as a string and ends up as the NAVIGATIONGUID extra of
                 // the launcher Intent.
-                case NavigationSourceType.Restart:
+                case NavigationSourceType.RestartApp:
                     RestartApp(e.NavigationParameters.ID.ToString());
                     break;
                 case NavigationSourceType.StartNewActivity:
@@ -142,10 +141,10 @@ namespace Zaldenia.Android.Base.Base
                     break;
                 default:
                     // The fragment path is taken only when both conditions hold. For example,
-                    // FragmentFirst on an activity that is not an IMenuActivity falls through to
+                    // ClearBackStack on an activity that is not an IMenuActivity falls through to
                     // StartNewActivity.
                     if (CurrentActivity is IMenuActivity currentActivity
-                        && e.NavigationParameters.SourceType == NavigationSourceType.FragmentFirst)
+                        && e.NavigationParameters.SourceType == NavigationSourceType.ClearBackStack)
                     {
                         Log($"MenuActivity/Fragment");
                         Type iFragmentType = GetWrapperByAttribute<IBaseFragment>(e.NavigationParameters.ViewType, "IBaseFragment");
@@ -202,12 +201,12 @@ namespace Zaldenia.Android.Base.Base
             {
                 default:
                     break;
-                case BackRequestType.Current:
+                case BackRequestType.Default:
                     (CurrentActivity as IBaseActivity)?.Close();
                     break;
                 // Enum view types are passed to the Close(int) overload as their integer value.
                 // Any other value goes to the object overload.
-                case BackRequestType.Spefic:
+                case BackRequestType.BackToViewType:
                     if (e.ViewType is Enum)
                     {
                         (CurrentActivity as IBaseActivity)?.Close((int)e.ViewType);
@@ -218,9 +217,9 @@ namespace Zaldenia.Android.Base.Base
                         (CurrentActivity as IBaseActivity)?.Close(e.ViewType);
                     }
                     break;
-                // System and Root are handled the same way: back is pressed in root state.
+                // System and BackToMain are handled the same way: back is pressed in root state.
                 case BackRequestType.System:
-                case BackRequestType.Root:
+                case BackRequestType.BackToMain:
                     (CurrentActivity as IBaseActivity)?.OnBackPressed(isRootState: true);
                     break;
             }
@@ -274,7 +273,7 @@ namespace Zaldenia.Android.Base.Base
                         InteractionUtils.Mail(CurrentActivity, new string[] { mailArgs.To }, mailArgs.Subject, mailArgs.Body);
                     }
                     break;
-                case InteractionType.Route:
+                case InteractionType.Map:
                     var routeArgs = e as MapInteractionRequestEventArgs;
                     if (routeArgs != null)
                     {
@@ -282,7 +281,7 @@ namespace Zaldenia.Android.Base.Base
                         InteractionUtils.Route(CurrentActivity, routeArgs.ToAddress(), routeArgs.Lat, routeArgs.Long);
                     }
                     break;
-                case InteractionType.MediaPick:
+                case InteractionType.Media:
                     var mediaPickArgs = e as MediaInteractionRequestEventArgs;
                     if (mediaPickArgs != null)
                     {
@@ -316,7 +315,7 @@ namespace Zaldenia.Android.Base.Base
                         InteractionUtils.Share(CurrentActivity, "Share", shareArgs.Text, shareArgs.Url, shareArgs.Image);
                     }
                     break;
-                case InteractionType.Website:
+                case InteractionType.Url:
                     var urlArgs = e as UrlInteractionRequestEventArgs;
                     if (urlArgs != null)
                     {
@@ -337,7 +336,7 @@ namespace Zaldenia.Android.Base.Base
                         InteractionUtils.OpenApp(CurrentActivity, openAppArgs.PackageName);
                     }
                     break;
-                case InteractionType.Biometrics:
+                case InteractionType.GetAvailableBioMetrics:
                     var getAvailableBiometricsArgs = e as GetAvailableBioMetricsEventArgs;
                     if (getAvailableBiometricsArgs != null)
                     {

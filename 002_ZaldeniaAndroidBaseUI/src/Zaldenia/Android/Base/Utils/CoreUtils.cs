@@ -28,7 +28,7 @@ namespace Zaldenia.Android.Base.Utils
 		{
 			var dialogRequestEventArgs = new DialogRequestEventArgs
 			{
-				Type = DialogType.OkCancel,
+				Type = DialogType.OkCancelDialog,
 				Title = args.Title,
 				Body = args.Body
 			};
@@ -478,7 +478,7 @@ namespace Zaldenia.Android.Base.Utils
 				case SnackbarDuration.Long:
 					dur = global::Android.Support.Design.Widget.Snackbar.LengthLong;
 					break;
-				case SnackbarDuration.Indefinite:
+				case SnackbarDuration.Infinite:
 					dur = command == null ? global::Android.Support.Design.Widget.Snackbar.LengthLong : global::Android.Support.Design.Widget.Snackbar.LengthIndefinite;
 					break;
 				default:

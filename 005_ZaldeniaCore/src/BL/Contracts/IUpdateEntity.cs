@@ -1,0 +1,14 @@
+namespace Zaldenia.Core.BL.Contracts
+{
+    public interface IUpdateEntity
+    {
+    }
+
+    public interface IUpdateDeviceEntity
+    {
+    }
+
+    public interface IAuthenticateResponse
+    {
+    }
+}

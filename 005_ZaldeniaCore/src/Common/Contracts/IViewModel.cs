@@ -1,0 +1,6 @@
+namespace Zaldenia.Core.Common.Contracts
+{
+    public interface IViewModel
+    {
+    }
+}

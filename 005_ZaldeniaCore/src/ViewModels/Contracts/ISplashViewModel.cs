@@ -1,0 +1,6 @@
+namespace Zaldenia.Core.ViewModels.Contracts
+{
+    public interface ISplashViewModel
+    {
+    }
+}
