@@ -1,6 +1,6 @@
 using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.DL;
-using SQLite.Net.Attributes;
+using SQLite;
 using System;
 
 namespace Zaldenia.Core.BL

@@ -2,7 +2,7 @@ namespace Zaldenia.Core.BL
 {
     using Zaldenia.Core.BL.Contracts;
     using Zaldenia.Core.DL;
-    using SQLite.Net.Attributes;
+    using SQLite;
     using System;
     public class RegisterNotification : IEntity, IRegisterNotification
     {

@@ -5,8 +5,7 @@ using Zaldenia.Core.Common;
 using Zaldenia.Core.DL.Contracts;
 using MoreLinq;
 using PCLStorage;
-using SQLite.Net;
-using SQLite.Net.Interop;
+using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +28,7 @@ namespace Zaldenia.Core.DL
         /// </summary>
         /// <param name="coreAssembly"></param>
         public CoreDatabase(Assembly coreAssembly)
-            : base(DatabasePlatform.GetPlatform(), DatabasePlatform.GetPath(coreAssembly), false)
+            : base(DatabasePlatform.GetPath(coreAssembly), false)
         {
             CoreAssembly = coreAssembly;
             DatabaseConfiguration = DatabasePlatform.GetDatabaseConfiguration(coreAssembly);
@@ -91,7 +90,7 @@ namespace Zaldenia.Core.DL
 
         public void CreateTables(Assembly assembly)
         {
-            TypeInfo[] tableObjects = assembly.DefinedTypes.Where(x => x.IsClass && !x.IsAbstract && x.GetInterfaces().Contains(typeof(IEntity)) && !x.GetCustomAttributes<IgnoreAttribute>().Any()).ToArray();
+            TypeInfo[] tableObjects = assembly.DefinedTypes.Where(x => x.IsClass && !x.IsAbstract && x.GetInterfaces().Contains(typeof(IEntity)) && !x.GetCustomAttributes<Zaldenia.Core.Attributes.IgnoreAttribute>().Any()).ToArray();
             Modules.Debug?.WriteLine(new DebugEntity { Message = String.Format("[{0}][{1}] - creating {2} tables", nameof(CoreDatabase), nameof(CreateTables), tableObjects.Length), TimeStamp = DateTime.Now });
 
             MethodInfo CreateTableMethod = typeof(SQLiteConnection).GetTypeInfo().GetAllMethods().FirstOrDefault(m => m.IsGenericMethod && m.Name == nameof(CreateTable) && m.GetParameters().Length == 1);
@@ -108,8 +107,7 @@ namespace Zaldenia.Core.DL
                     {
                         if (e.InnerException is SQLiteException ex)
                         {
-                            var dropTableMethod = GetType().GetTypeInfo().GetAllMethods().FirstOrDefault(m => m.IsGenericMethod && m.Name == nameof(DropTable) && m.GetParameters().Length == 1)?.MakeGenericMethod(tableObject.AsType());
-                            dropTableMethod?.Invoke(this, new object[] { CreateFlags.None });
+                            DropTable(GetMapping(tableObject.AsType()));
                             tableMethod.Invoke(this, new object[] { CreateFlags.None });
                             Modules.Debug?.WriteLine(new DebugEntity { Message = ex.Message, TimeStamp = DateTime.Now, IsException = true, StackTrace = ex.StackTrace });
                         }
@@ -313,10 +311,10 @@ namespace Zaldenia.Core.DL
             Log("ClearTable: " + typeof(T).Name);
             lock (Locker)
             {
-                Execute("delete from \"" + typeof(T).Name + "\"");
-                if (typeof(T).GetTypeInfo().GetCustomAttribute<SQLite.Net.Attributes.AutoIncrementAttribute>() != null)
+                Execute("delete from \"" + DatabaseUtils.GetTablename<T>() + "\"");
+                if (typeof(T).GetTypeInfo().GetAllProperties().Any(i => i.GetCustomAttribute<SQLite.AutoIncrementAttribute>() != null))
                 {
-                    Execute("delete from sqlite_sequence where name=\"" + typeof(T).Name + "\"");
+                    Execute("delete from sqlite_sequence where name = ?", DatabaseUtils.GetTablename<T>());
                 }
             }
         }
@@ -326,7 +324,7 @@ namespace Zaldenia.Core.DL
             Log("CountTable: " + typeof(T).Name);
             lock (Locker)
             {
-                string cmd = "select count (*) from \"" + typeof(T).Name + "\"";
+                string cmd = "select count (*) from \"" + DatabaseUtils.GetTablename<T>() + "\"";
                 return CreateCommand(cmd).ExecuteScalar<int>();
             }
         }
@@ -386,7 +384,7 @@ namespace Zaldenia.Core.DL
         PropertyInfo GetPrimaryKeyProperty<T>()
             where T : IEntity
         {
-            var primaryKeyProperty = typeof(T).GetTypeInfo().GetAllProperties().FirstOrDefault(i => i.GetCustomAttribute(typeof(SQLite.Net.Attributes.PrimaryKeyAttribute)) != null);
+            var primaryKeyProperty = typeof(T).GetTypeInfo().GetAllProperties().FirstOrDefault(i => i.GetCustomAttribute(typeof(SQLite.PrimaryKeyAttribute)) != null);
 
             if (primaryKeyProperty == null)
             {

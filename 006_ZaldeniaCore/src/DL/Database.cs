@@ -120,6 +120,7 @@ namespace Zaldenia.Core.DL
         async Task<bool> IModule.TryUnload()
         {
             (IDatabase as CoreDatabase)?.Dispose();
+            Cache.ClearCache();
             IDatabase = null;
             Modules.Database = null;
             Modules.DataCache = null;

@@ -1,6 +1,4 @@
 using Zaldenia.Core.Attributes;
-using SQLite.Net.Interop;
-using SQLite.Net.Platform.XamarinAndroid;
 using System;
 using System.IO;
 using System.Linq;
@@ -10,8 +8,6 @@ namespace Zaldenia.Core.DL
 {
     public static class DatabasePlatform
     {
-        public static ISQLitePlatform GetPlatform() => PlatformPlatform();
-
         public static string GetPath(Assembly assembly) => PlatformPath(assembly);
 
         public static DatabaseConfigurationAttribute GetDatabaseConfiguration(Assembly assembly) =>
@@ -25,7 +21,6 @@ namespace Zaldenia.Core.DL
         public static string GetDatabaseName(Assembly assembly) =>
             GetDatabaseConfiguration(assembly)?.DatabaseName ?? "database.db3";
 
-        static ISQLitePlatform PlatformPlatform() => new SQLitePlatformAndroidN();
-        static string PlatformPath(Assembly assembly) => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), GetDatabaseName(assembly));
+        static string PlatformPath(Assembly assembly) => Path.Combine(PCLStorage.FileSystem.Current.LocalStorage.Path, GetDatabaseName(assembly));
     }
 }
