@@ -55,6 +55,15 @@ namespace Zaldenia.Core.Common
 			return Regex.Replace(input, "<.*?>", string.Empty);
 		}
 
+	    /// <summary>
+	    /// True when the path of the URL or file name ends with .pdf, whatever its case.
+	    /// </summary>
+	    public static bool IsPdf(this string url)
+	    {
+		    var path = url.Split('?', '#')[0];
+		    return path.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase);
+	    }
+
 	    public static bool IsValidUrl(this string url)
 	    {
 		    return Uri.IsWellFormedUriString(url, UriKind.Absolute);
@@ -259,6 +268,14 @@ namespace Zaldenia.Core.Common
                 }
             }
         }
+
+	    /// <summary>
+	    /// One list wrapper per group, titled with the group's key, in the order of the groups.
+	    /// </summary>
+	    public static IEnumerable<ListWrapper<T>> ToListWrapper<T>(this IEnumerable<IGrouping<string, T>> groups) where T : IListItem
+	    {
+		    return groups.Select(i => new ListWrapper<T> { Title = i.Key, ListItems = new ObservableCollection<T>(i) });
+	    }
 
 	    /// <summary>
 	    /// Lazily yields only the items that implement IListItem and skips all others, so the

@@ -34,9 +34,13 @@ namespace Vissengids.Tests.Framework
         public Task Save() => Task.CompletedTask;
     }
 
-    public class GreetingViewModel : ViewModel
+    public abstract class PoliteViewModel : ViewModel
     {
         public string T_Hello { get; private set; }
+    }
+
+    public class GreetingViewModel : PoliteViewModel
+    {
         [Translate("Custom_Bye")]
         public string T_Bye { get; private set; }
         public string T_Missing { get; private set; }

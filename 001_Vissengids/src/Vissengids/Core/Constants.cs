@@ -1,3 +1,5 @@
+using System;
+
 namespace Vissengids.Core
 {
     public static class Constants
@@ -27,13 +29,16 @@ namespace Vissengids.Core
 
         public const string ApiZaldeniaUrl = "https://guide-account.example//Account/";
 
-        public const string ApiUpload = "https://fishing-apps.example/backend/resources/static/vissoorten/";
+        public static string ApiUpload => ApiUrl + "backend/resources/static/vissoorten/";
 
         public const bool IsProduction = true;
 
-        public const string ApiUrl = "https://fishing-apps.example/";
+        /// <summary>
+        /// The API's base URL; the setting VISSENGIDS_API_URL points it elsewhere.
+        /// </summary>
+        public static string ApiUrl => (Environment.GetEnvironmentVariable("VISSENGIDS_API_URL") ?? "https://fishing-apps.example/").TrimEnd('/') + "/";
 
-        public const string ApiObservationPhotoUrl = "https://fishing-apps.example/backend/resources/static/visherkenning/";
+        public static string ApiObservationPhotoUrl => ApiUrl + "backend/resources/static/visherkenning/";
 
         public const string ApiToken = "YOUR_API_TOKEN";
 

@@ -1,7 +1,7 @@
 using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.DL;
 using Newtonsoft.Json;
-using SQLite.Net.Attributes;
+using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,19 +103,19 @@ namespace Vissengids.Core.BL
         public string DisplaySubTitle => LatinName.ToUpper();
 
         [JsonIgnore]
-        public string DisplayImage1Url => "https://images.example/backend/resources/static/vissoorten/" + Image1;
+        public string DisplayImage1Url => Constants.ApiUpload + Image1;
 
         [JsonIgnore]
-        public string DisplayImage2Url => "https://images.example/backend/resources/static/vissoorten/" + Image2;
+        public string DisplayImage2Url => Constants.ApiUpload + Image2;
 
         [JsonIgnore]
-        public string DisplayImage5Url => "https://images.example/backend/resources/static/vissoorten/" + Image5;
+        public string DisplayImage5Url => Constants.ApiUpload + Image5;
 
         [JsonIgnore]
-        public string DisplayImage6Url => "https://images.example/backend/resources/static/vissoorten/" + Image6;
+        public string DisplayImage6Url => Constants.ApiUpload + Image6;
 
         [JsonIgnore]
-        public string DisplayImageDetailUrl => "https://images.example/backend/resources/static/vissoorten/" + ImageDetail;
+        public string DisplayImageDetailUrl => Constants.ApiUpload + ImageDetail;
 
         [JsonIgnore]
         public string DisplayLengthImage => LengthImage + "CM";

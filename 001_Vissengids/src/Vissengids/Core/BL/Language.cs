@@ -1,7 +1,7 @@
 using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.DL;
 using Newtonsoft.Json;
-using SQLite.Net.Attributes;
+using SQLite;
 using Vissengids.Core.BL.Contracts;
 
 namespace Vissengids.Core.BL

@@ -13,7 +13,7 @@ using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.Common;
 using Zaldenia.Core.DL;
 using Newtonsoft.Json;
-using SQLite.Net.Attributes;
+using SQLite;
 using Vissengids.Core.BL.Contracts;
 using Vissengids.Core.BL.Helpers;
 
@@ -108,10 +108,10 @@ namespace Vissengids.Core.BL
         public string ListDisplayTitle => !IsPositive ? Extensions.BaseTranslate("Common_Uncertain") : FishName;
         public string ListValue => Id;
         /// <summary>
-        /// Appends Image to a fixed base even when Image is blank, so callers can check HasImage
-        /// first.
+        /// Appends Image to the base of the observation photos even when Image is blank, so callers
+        /// can check HasImage first.
         /// </summary>
-        public string DisplayImage => "https://apps.fishing-guide.example/backend/resources/static/visherkenning/" + Image;
+        public string DisplayImage => Constants.ApiObservationPhotoUrl + Image;
         public bool HasImage => !string.IsNullOrWhiteSpace(Image);
         public string FishName => Fish?.Name.ToUpper() ?? string.Empty;
         /// <summary>

@@ -1,6 +1,6 @@
 using Zaldenia.Core.DL;
 using Newtonsoft.Json;
-using SQLite.Net.Attributes;
+using SQLite;
 using System.Collections.Generic;
 using System.Linq;
 using Vissengids.Core.BL.Contracts;
@@ -46,7 +46,7 @@ namespace Vissengids.Core.BL
         
         [JsonProperty("afbeelding")]
         public string _image { get; set; }
-        public string DisplayImage => "https://images.example/backend/resources/static/vissoorten/" + _image;
+        public string DisplayImage => Constants.ApiUpload + _image;
         public bool HasImage => !string.IsNullOrWhiteSpace(_image);
 
         Fish _fish;

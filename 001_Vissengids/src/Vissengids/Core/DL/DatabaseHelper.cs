@@ -7,7 +7,6 @@ using Zaldenia.Core;
 using Zaldenia.Core.BL;
 using Zaldenia.Core.Common;
 using Zaldenia.Core.DL;
-using Zaldenia.Core.Sqlite;
 using MoreLinq;
 using PCLStorage;
 using Plugin.Settings;
@@ -87,7 +86,7 @@ namespace Vissengids.Core.DL
                     var storage = await FileSystem.Current.GetFolderFromPathAsync(folder);
 
                     // Write new client database
-                    var file = await storage.CreateFileAsync("Vissengids.db3", CreationCollisionOption.OpenIfExists);
+                    var file = await storage.CreateFileAsync("Vissengids.db3", CreationCollisionOption.ReplaceExisting);
                     using (var original = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite)) {
                         original.Write(bts, 0, bts.Length);
                     }

@@ -8,6 +8,7 @@ using Zaldenia.Core.BL;
 using Newtonsoft.Json;
 using Vissengids.Core.DL;
 using Vissengids.Core.SAL.BL;
+using Zaldenia.Core.SAL.Exceptions;
 using System.Linq;
 using Microsoft.AppCenter.Crashes;
 using Observation = Vissengids.Core.BL.Observation;
@@ -123,7 +124,7 @@ namespace Vissengids.Core.SAL
                     
                     content.Add(fileContent, "file", filename);
                     
-                    using (var response = await Client.PostAsync($"https://apps.sportfishing.example/backend/json.api{parameter}", content))
+                    using (var response = await Client.PostAsync($"{Constants.ApiUrl}backend/json.api{parameter}", content))
                     {
                         if (!response.IsSuccessStatusCode)
                         {
@@ -153,7 +154,7 @@ namespace Vissengids.Core.SAL
 
                 var ctk = new CancellationTokenSource();
                 ctk.CancelAfter(15000);
-                var response = await Client.GetAsync($"https://apps.sportfishing.example/{endpoint}",ctk.Token);
+                var response = await Client.GetAsync($"{Constants.ApiUrl}{endpoint}",ctk.Token);
 
                 if (response.IsSuccessStatusCode)
                 {

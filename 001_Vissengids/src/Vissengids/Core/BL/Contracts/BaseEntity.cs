@@ -1,5 +1,5 @@
 using Zaldenia.Core.BL.Contracts;
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Vissengids.Core.BL.Contracts
 {

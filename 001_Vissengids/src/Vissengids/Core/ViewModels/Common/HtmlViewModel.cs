@@ -1,6 +1,7 @@
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.Common;
 using Vissengids.Core.Common;
+using Utils = Vissengids.Core.Common.Utils;
 
 namespace Vissengids.Core.ViewModels.Common
 {

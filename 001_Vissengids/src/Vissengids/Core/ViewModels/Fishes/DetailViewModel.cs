@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Vissengids.Core.BL;
 using Vissengids.Core.Commands;
 using Vissengids.Core.Common;
+using Utils = Vissengids.Core.Common.Utils;
 
 namespace Vissengids.Core.ViewModels.Fishes
 {

@@ -4,6 +4,7 @@ using Zaldenia.Core.Common;
 using Zaldenia.Core.DL;
 using Vissengids.Core.BL;
 using Vissengids.Core.Common;
+using Utils = Vissengids.Core.Common.Utils;
 
 namespace Vissengids.Core.ViewModels.Fishes
 {

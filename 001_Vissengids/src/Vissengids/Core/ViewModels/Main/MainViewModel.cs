@@ -1,6 +1,7 @@
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.Commands;
+using Zaldenia.Core.Common;
 using Zaldenia.Core.Controllers;
 using Zaldenia.Core.DL;
 using Zaldenia.Core.DL.Contracts;
@@ -118,7 +119,7 @@ namespace Vissengids.Core.ViewModels.Main
 
         private void DoLoadData()
         {
-            var fishes = _items
+            IEnumerable<Fish> fishes = _items
                 .Where(fish => (fish.Type == FishType
                                || fish.Type == FishType.FreshAndSalt)
                 )

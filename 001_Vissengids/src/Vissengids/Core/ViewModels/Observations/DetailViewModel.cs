@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Vissengids.Core.BL;
 using Vissengids.Core.BL.Helpers;
 using Vissengids.Core.Commands;
-using Vissengids.Core.Resources;
 using Vissengids.Core.SAL;
 
 namespace Vissengids.Core.ViewModels.Observations
@@ -148,7 +147,7 @@ namespace Vissengids.Core.ViewModels.Observations
         protected override void SetTranslations()
         {
             base.SetTranslations();
-            T_Tips_Body = Common.Utils.GenerateHtml("TipsTemplate.html", T_Tips_Title, T_Tips_Body);
+            T_Tips_Body = Vissengids.Core.Common.Utils.GenerateHtml("TipsTemplate.html", T_Tips_Title, T_Tips_Body);
         }
     }
 }

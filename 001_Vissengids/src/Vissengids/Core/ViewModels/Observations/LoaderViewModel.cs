@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using Vissengids.Core.BL;
 using Vissengids.Core.BL.Helpers;
 using Vissengids.Core.Commands;
-using Vissengids.Core.Resources;
 using Vissengids.Core.SAL;
 
 namespace Vissengids.Core.ViewModels.Observations

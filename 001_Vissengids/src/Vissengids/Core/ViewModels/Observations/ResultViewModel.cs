@@ -1,5 +1,6 @@
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.Commands;
+using Zaldenia.Core.Common;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -7,8 +8,8 @@ using Vissengids.Core.BL;
 using Vissengids.Core.BL.Helpers;
 using Vissengids.Core.Commands;
 using Vissengids.Core.Common;
-using Vissengids.Core.Resources;
 using Vissengids.Core.SAL;
+using Utils = Vissengids.Core.Common.Utils;
 
 namespace Vissengids.Core.ViewModels.Observations
 {

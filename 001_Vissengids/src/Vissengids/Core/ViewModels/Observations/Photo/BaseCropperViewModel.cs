@@ -4,7 +4,6 @@ using Zaldenia.Core.ViewModels;
 using System;
 using System.Threading.Tasks;
 using Vissengids.Core.Commands;
-using Vissengids.Core.Resources;
 
 namespace Vissengids.Core.ViewModels.Observations.Photo
 {
