@@ -148,7 +148,7 @@ namespace Vissengids.Core.ViewModels.Observations
                 return;
             }
 
-            Navigate(ViewType.ObservationResult, o);
+            Navigate(ViewType.ObservationDetail, o);
         }
 
         public string T_DeleteObservation { get; private set; }
