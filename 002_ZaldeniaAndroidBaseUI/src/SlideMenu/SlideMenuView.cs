@@ -21,7 +21,8 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
         public enum SlideMode
         {
             Default,
-            Slide
+            Slide,
+            Left = Default
         }
 
         private SlideMode _mode = SlideMode.Default;

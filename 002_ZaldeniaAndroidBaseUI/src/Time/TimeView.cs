@@ -11,6 +11,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Zaldenia.Android.Base.UI.Time.Theme;
+using Orientation = Android.Widget.Orientation;
 
 namespace Zaldenia.Android.Base.UI.Time
 {

@@ -30,6 +30,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using Activity = Android.App.Activity;
 
 namespace Zaldenia.Android.Base.Base
 {
@@ -202,6 +203,7 @@ namespace Zaldenia.Android.Base.Base
                 default:
                     break;
                 case BackRequestType.Default:
+                case BackRequestType.PopupClose:
                     (CurrentActivity as IBaseActivity)?.Close();
                     break;
                 // Enum view types are passed to the Close(int) overload as their integer value.
@@ -350,6 +352,30 @@ namespace Zaldenia.Android.Base.Base
                         InteractionUtils.AuthWithFingerprint(CurrentActivity, authenticateWithFingerprintArgs);
                     }
                     break;
+                case InteractionType.CancelBiometrics:
+                    // AuthWithFingerprint opens no prompt, so there is none to close.
+                    break;
+                case InteractionType.Calendar:
+                    var calendarArgs = e as CalendarInteractionRequestEventArgs;
+                    if (calendarArgs != null)
+                    {
+                        InteractionUtils.Calendar(CurrentActivity, calendarArgs.CalendarRequest, calendarArgs.ModificationType);
+                    }
+                    break;
+                case InteractionType.Video:
+                    var videoArgs = e as VideoInteractionRequestEventArgs;
+                    if (videoArgs != null)
+                    {
+                        InteractionUtils.Video(CurrentActivity, videoArgs.Title, videoArgs.FileName, videoArgs.Bytes);
+                    }
+                    break;
+                case InteractionType.ActionSheet:
+                    var actionSheetArgs = e as ActionSheetEventArgs;
+                    if (actionSheetArgs != null)
+                    {
+                        InteractionUtils.ActionSheet(actionSheetArgs.ViewModel);
+                    }
+                    break;
             }
         }
 
@@ -358,7 +384,7 @@ namespace Zaldenia.Android.Base.Base
         /// </summary>
         private void OnLoadingChanged(object sender, OnIsLoadingChangedEventArgs e)
         {
-            Log($"{e.LoaderText} : {e.IsLoading} : {CurrentActivity.Class}");
+            Log($"{e.LoaderText} : {e.IsLoading} : {CurrentActivity?.Class}");
             (CurrentActivity as IBaseActivity)?.ShowLoader(e);
         }
 
@@ -536,7 +562,7 @@ namespace Zaldenia.Android.Base.Base
                     // CoreUtils, which receives the whole args object.
                     if (args.IsAlertSheet)
                     {
-                        InteractionUtils.ImagePicker(CurrentActivity, allowCamera: args.AllowedTypes.HasFlag(MediaPickType.Camera), allowLibrary: args.AllowedTypes.HasFlag(MediaPickType.Library), args.Title);
+                        InteractionUtils.ImagePicker(CurrentActivity, camera: args.AllowedTypes.HasFlag(MediaPickType.Camera), library: args.AllowedTypes.HasFlag(MediaPickType.Library), args.Title);
                     }
                     else
                     {

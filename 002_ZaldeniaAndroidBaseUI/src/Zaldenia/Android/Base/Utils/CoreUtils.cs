@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Content.PM;
@@ -14,9 +15,10 @@ using Zaldenia.Android.Base.Contracts;
 using Zaldenia.Android.Utils;
 using Zaldenia.Core;
 using Zaldenia.Core.BL;
+using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.Commands;
 using Zaldenia.Core.Controllers;
-using Zaldenia.Core.Utils;
+using Zaldenia.Core.ViewModels.Contracts;
 using File = Java.IO.File;
 using Uri = Android.Net.Uri;
 
@@ -28,7 +30,7 @@ namespace Zaldenia.Android.Base.Utils
 		{
 			var dialogRequestEventArgs = new DialogRequestEventArgs
 			{
-				Type = DialogType.OkCancelDialog,
+				Type = DialogType.MultipleItemsDialog,
 				Title = args.Title,
 				Body = args.Body
 			};
@@ -111,7 +113,7 @@ namespace Zaldenia.Android.Base.Utils
 
 	public static class InteractionUtils
 	{
-		public static bool HasLocationPermission(Context context)
+		public static bool HasLocationPermission(this Context context)
 		{
 			return ((int)ContextCompat.CheckSelfPermission(context, global::Android.Manifest.Permission.AccessNetworkState) ==
 					(int)Permission.Granted &&
@@ -366,6 +368,41 @@ namespace Zaldenia.Android.Base.Utils
 			intent.SetDataAndType(pdfUri, "application/pdf");
 			intent.SetFlags(ActivityFlags.ClearWhenTaskReset | ActivityFlags.NewTask);
 			context.StartActivity(Intent.CreateChooser(intent, title));
+		}
+
+		public static void Calendar(Context context, ICalendarRequest request, ModificationType modificationType)
+		{
+			var action = modificationType == ModificationType.New ? Intent.ActionInsert : modificationType == ModificationType.Edit ? Intent.ActionEdit : Intent.ActionDelete;
+			var id = string.IsNullOrEmpty(request?.PlatformUniqueIdentifier) ? "" : "/" + request.PlatformUniqueIdentifier;
+			var intent = new Intent(action, Uri.Parse("content://com.android.calendar/events" + id));
+			if (intent.ResolveActivity(context.PackageManager) != null)
+				context.StartActivity(intent);
+		}
+
+		public static void Video(Context context, string title, string fileName, byte[] bytes)
+		{
+			var file = new File(context.CacheDir, fileName);
+			System.IO.File.WriteAllBytes(file.Path, bytes);
+			var intent = new Intent(Intent.ActionView);
+			intent.SetDataAndType(FileProvider.GetUriForFile(context, context.PackageName + ".fileprovider", file), "video/*");
+			intent.AddFlags(ActivityFlags.GrantReadUriPermission);
+			context.StartActivity(Intent.CreateChooser(intent, title));
+		}
+
+		/// <summary>
+		/// Shows the action sheet as an alert: the right command is the positive button, the left
+		/// one the negative.
+		/// </summary>
+		public static void ActionSheet(ActionSheetViewModel viewModel)
+		{
+			var commands = new[] { viewModel.C_RightCommand, viewModel.C_LeftCommand }.Where(c => c != null).ToArray();
+			(BaseApplication.CurrentActivity as IBaseActivity)?.ShowAlert(new DialogRequestEventArgs
+			{
+				Type = commands.Length > 1 ? DialogType.OkCancelDialog : DialogType.OkDialog,
+				Title = viewModel.Title,
+				Body = viewModel.Body,
+				ButtonCommands = commands
+			});
 		}
 
 		public static void Print(global::Android.App.Activity activity, string text)
