@@ -117,20 +117,45 @@ namespace Vissengids.Tests.Android
     }
 
     /// <summary>
+    /// The framework's static handlers (and the GPS controller's) and its navigation controller,
+    /// put back when the phone stops, so that an application started on the phone leaves none of
+    /// its handlers behind.
+    /// </summary>
+    public sealed class FrameworkState
+    {
+        private static readonly Type[] EventHolders = { typeof(BaseNavigationController), typeof(DialogController), typeof(InteractionController), typeof(LoadingStatusController), typeof(Zaldenia.Core.Common.Debug) };
+        private readonly List<(FieldInfo Field, object Target, object Value)> _saved;
+        private readonly BaseNavigationController _navigation = BaseNavigationController.Instance;
+
+        public FrameworkState()
+        {
+            var gps = typeof(GpsController).GetField(nameof(GpsController.OnRequest), BindingFlags.Instance | BindingFlags.NonPublic);
+            _saved = EventHolders.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)).Select(f => (f, (object)null, f.GetValue(null)))
+                .Append((gps, GpsController.Instance, gps.GetValue(GpsController.Instance))).ToList();
+        }
+
+        public void Restore()
+        {
+            Phone.Stop();
+            BaseApplication.CurrentActivity = null;
+            _saved.ForEach(s => s.Field.SetValue(s.Target, s.Value));
+            // A navigation controller that the app made for the first time stays: the app makes it once.
+            BaseNavigationController.Instance = _navigation ?? BaseNavigationController.Instance;
+        }
+    }
+
+    /// <summary>
     /// The test application on the phone, in a home folder of its own. Disposing ends it and
     /// restores the framework's static handlers and navigation controller.
     /// </summary>
     public sealed class PhoneSession : IDisposable
     {
-        private static readonly Type[] EventHolders = { typeof(BaseNavigationController), typeof(DialogController), typeof(InteractionController), typeof(LoadingStatusController), typeof(Zaldenia.Core.Common.Debug) };
-        private readonly List<(FieldInfo Field, object Value)> _saved;
-        private readonly BaseNavigationController _navigation = BaseNavigationController.Instance;
+        private readonly FrameworkState _state = new FrameworkState();
         private readonly string _home = System.Environment.GetEnvironmentVariable("HOME");
 
         public PhoneSession(params string[] permissions)
         {
-            _saved = EventHolders.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)).Select(f => (f, f.GetValue(null))).ToList();
             Home = Directory.CreateTempSubdirectory("phone").FullName;
             System.Environment.SetEnvironmentVariable("HOME", Home);
             Navigation = new DefaultNavigationController();
@@ -144,10 +169,7 @@ namespace Vissengids.Tests.Android
 
         public void Dispose()
         {
-            Phone.Stop();
-            BaseApplication.CurrentActivity = null;
-            _saved.ForEach(s => s.Field.SetValue(null, s.Value));
-            BaseNavigationController.Instance = _navigation;
+            _state.Restore();
             System.Environment.SetEnvironmentVariable("HOME", _home);
             Directory.Delete(Home, true);
         }

@@ -1,5 +1,4 @@
 using FishApi;
-using Microsoft.AspNetCore.Builder;
 using Zaldenia.Core;
 using Zaldenia.Core.Controllers;
 using Zaldenia.Core.BL;
@@ -17,7 +16,7 @@ namespace Vissengids.Tests.Core
     /// </summary>
     static class CoreApp
     {
-        static WebApplication _api;
+        static bool _api;
         static MainViewModel _main;
         static readonly List<object> _raised = new List<object>();
 
@@ -29,15 +28,14 @@ namespace Vissengids.Tests.Core
         /// </summary>
         public static async Task<MainViewModel> StartAsync(bool restart = false)
         {
-            if (_api == null)
+            if (!_api)
             {
-                _api = await FishApiServer.StartAsync();
-                ApiUrl = _api.GetBaseAddress();
+                _api = true;
+                await StartApiAsync();
                 BaseNavigationController.OnNavigationRequest += (s, e) => Raise(e.NavigationParameters.BaseViewModel);
                 BaseNavigationController.OnBackRequest += (s, e) => Raise(e);
                 DialogController.OnDialogRequest += (s, e) => Raise(e);
                 InteractionController.OnInteractionRequest += (s, e) => Raise(e);
-                Environment.SetEnvironmentVariable("VISSENGIDS_API_URL", ApiUrl);
             }
             lock (_raised)
             {
@@ -85,6 +83,15 @@ namespace Vissengids.Tests.Core
             var loader = await Next<LoaderViewModel>();
             await loader.PostLoad();
             return loader;
+        }
+
+        /// <summary>
+        /// The API stand-in in this process, started once, with the app's setting pointing at it.
+        /// </summary>
+        public static async Task StartApiAsync()
+        {
+            ApiUrl = ApiUrl ?? (await FishApiServer.StartAsync()).GetBaseAddress();
+            Environment.SetEnvironmentVariable("VISSENGIDS_API_URL", ApiUrl);
         }
 
         static void Raise(object item)

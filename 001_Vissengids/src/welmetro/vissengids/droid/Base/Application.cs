@@ -8,7 +8,6 @@ using FFImageLoading.Config;
 using Zaldenia.Android.Base.Base;
 using Zaldenia.Android.Base.Utils;
 using Zaldenia.Android.Location.Contracts;
-using Zaldenia.Android.Location.Helpers;
 using Zaldenia.Android.UI;
 using Zaldenia.Android.Utils;
 using Zaldenia.Core;

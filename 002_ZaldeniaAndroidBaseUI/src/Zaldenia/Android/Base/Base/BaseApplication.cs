@@ -64,6 +64,11 @@ namespace Zaldenia.Android.Base.Base
         public static Activity CurrentActivity { get; set; }
 
         /// <summary>
+        /// The media pick under way, whose OnSuccess gets the photo that comes back to the screen.
+        /// </summary>
+        public static MediaInteractionRequestEventArgs MediaRequest { get; private set; }
+
+        /// <summary>
         /// Must return a non-blank key. OnCreate throws when it is null, empty or whitespace.
         /// </summary>
         protected abstract string AppCenterKey
@@ -287,6 +292,7 @@ namespace Zaldenia.Android.Base.Base
                     var mediaPickArgs = e as MediaInteractionRequestEventArgs;
                     if (mediaPickArgs != null)
                     {
+                        MediaRequest = mediaPickArgs;
                         DoMediaInteraction(mediaPickArgs);
                     }
                     break;

@@ -48,14 +48,14 @@ namespace welmetro.vissengids.droid.Screens.Common
 
         private async void HandleSharedImage()
         {
-            var fileName = Intent.GetStringExtra(Constants.ImagePath);
+            var fileName = Intent.GetStringExtra(Vissengids.Core.Constants.ImagePath);
 
             Location location = null;
             try
             {
-                if (!string.IsNullOrWhiteSpace(Intent.GetStringExtra(Constants.ImageLocation)))
+                if (!string.IsNullOrWhiteSpace(Intent.GetStringExtra(Vissengids.Core.Constants.ImageLocation)))
                 {
-                    var shareLocation = JsonConvert.DeserializeObject<LocationHelper>(Intent.GetStringExtra(Constants.ImageLocation));
+                    var shareLocation = JsonConvert.DeserializeObject<LocationHelper>(Intent.GetStringExtra(Vissengids.Core.Constants.ImageLocation));
 
                     location = new Location(shareLocation.Lat, shareLocation.Lon, 0, 0, 0);
                 }

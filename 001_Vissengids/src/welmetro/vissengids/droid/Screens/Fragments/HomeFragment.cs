@@ -12,6 +12,7 @@ using welmetro.vissengids.droid.UI.ViewHolders;
 using Zaldenia.Android.Base.Base;
 using Zaldenia.Android.Lists.Adapters;
 using Zaldenia.Android.Lists.UI;
+using Zaldenia.Android.UI;
 using Zaldenia.Android.Utils;
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.BL.Contracts;

@@ -73,7 +73,7 @@ namespace welmetro.vissengids.droid.Screens.Fragments
             SetTitle(Activity as MainActivity);
 
             await Task.Delay(100);
-            _image.Visibility = ViewModel.PageType == PageType.Home ? ViewStates.Visible : ViewStates.Gone;
+            _image.Visibility = ViewModel.PageType == HtmlPages.Info ? ViewStates.Visible : ViewStates.Gone;
             _html.LoadHtml(ViewModel.Html);
         }
 

@@ -30,7 +30,7 @@ namespace welmetro.vissengids.droid.Screens.Fragments
         LinearLayout _view;
         AppSelectAll _selectAll;
         BaseRecyclerView _list;
-        GenericRecyclerViewAdapter<Observation, ObservationViewHolder> _adapter;
+        GenericRecyclerViewAdapter<Vissengids.Core.BL.Observation, ObservationViewHolder> _adapter;
         TextView _noData;
         AppButton _button;
 
@@ -156,7 +156,7 @@ namespace welmetro.vissengids.droid.Screens.Fragments
         {
             if (ViewModel.HasItems)
             {
-                _adapter = new GenericRecyclerViewAdapter<Observation, ObservationViewHolder>(ViewModel.Items, (x) =>
+                _adapter = new GenericRecyclerViewAdapter<Vissengids.Core.BL.Observation, ObservationViewHolder>(ViewModel.Items, (x) =>
                 {
                     return new ObservationViewHolder(x, ViewModel.C_ItemTapped, ViewModel.C_DeleteObservation);
                 });

@@ -132,6 +132,51 @@ namespace welmetro.vissengids.droid.Screens.Observation
             private Action _error {get; set;}
             private Action _success {get; set;}
         }
+
+        private class CropCallBack : Java.Lang.Object, Com.Isseiaoki.Simplecropview.Callback.ICropCallback
+        {
+            public void OnErrorDo(Action error)
+            {
+                _error = error;
+            }
+
+            public void OnError()
+            {
+                _error?.Invoke();
+            }
+
+            public void OnSuccess(Bitmap cropped)
+            {
+            }
+
+            private Action _error {get; set;}
+        }
+
+        private class SaveCallBack : Java.Lang.Object, Com.Isseiaoki.Simplecropview.Callback.ISaveCallback
+        {
+            public void OnErrorDo(Action error)
+            {
+                _error = error;
+            }
+
+            public void OnSuccessDo(Action<Android.Net.Uri> success)
+            {
+                _success = success;
+            }
+
+            public void OnError()
+            {
+                _error?.Invoke();
+            }
+
+            public void OnSuccess(Android.Net.Uri uri)
+            {
+                _success?.Invoke(uri);
+            }
+
+            private Action _error {get; set;}
+            private Action<Android.Net.Uri> _success {get; set;}
+        }
     }
 
 }

@@ -24,7 +24,7 @@ namespace welmetro.vissengids.droid.UI.Elements
             LayoutParameters = new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
             SetMinimumHeight(48.DpToPx());
             Orientation = Orientation.Horizontal;
-            SetPadding(16.DpToPx(),0);
+            this.SetPadding(16.DpToPx(),0);
             SetGravity(GravityFlags.CenterVertical);
 
             Click -= OnClick;

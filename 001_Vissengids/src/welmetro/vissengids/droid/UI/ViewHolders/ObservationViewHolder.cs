@@ -10,7 +10,6 @@ using Zaldenia.Android.Lists.ViewHolders;
 using Zaldenia.Android.UI;
 using Zaldenia.Android.Utils;
 using Zaldenia.Core.Commands;
-using Zaldenia.Core.Utils;
 using Vissengids.Core.BL;
 
 namespace welmetro.vissengids.droid.UI.ViewHolders
