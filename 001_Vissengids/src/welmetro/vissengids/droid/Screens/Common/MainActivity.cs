@@ -154,6 +154,18 @@ namespace welmetro.vissengids.droid.Screens.Common
             SetContentView(_view);
         }
 
+        protected override void DataLoaded()
+        {
+            base.DataLoaded();
+
+            _adapter = new GenericRecyclerViewAdapter<MenuItem, MenuViewHolder>(ViewModel.MenuItems, v => new MenuViewHolder(v));
+            _adapter.ItemClick -= OnItemClick;
+            _adapter.ItemClick += OnItemClick;
+            _list.SetAdapter(_adapter);
+
+            _intro.Visibility = ViewModel.HasSeenObservationIntro ? ViewStates.Gone : ViewStates.Visible;
+        }
+
         private void OnCloseIntroClick(object sender, EventArgs e)
         {
             ViewModel.C_CloseObservationIntro?.Execute();
