@@ -22,6 +22,22 @@ namespace welmetro.vissengids.droid.Screens.Common
         private AppNavigationBar _topBar;
         private WebView _html;
 
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -1), Orientation = Orientation.Vertical };
+
+            _topBar = new AppNavigationBar(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -2) };
+            var scroll = new ScrollView(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, 0, 1) };
+            _html = new WebView(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -2) };
+            scroll.AddView(_html);
+
+            _view.AddView(_topBar);
+            _view.AddView(scroll);
+
+            SetStatusBarColor(Colors.StatusBar);
+            SetContentView(_view);
+        }
+
         protected override void DataLoaded()
         {
             _topBar.Title = ViewModel.Title;

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.Graphics;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using welmetro.vissengids.droid.UI.Elements;
@@ -56,6 +57,23 @@ namespace welmetro.vissengids.droid.Screens.Fish
         private LinearLayout _vismaat;
         private TextView _report;
         private int _padding = ViewExtensions.DpToPx(16);
+
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this) {LayoutParameters = new LinearLayout.LayoutParams(-1, -1), Orientation = Orientation.Vertical};
+
+            _topBar = new AppNavigationBar(this) {LayoutParameters = new LinearLayout.LayoutParams(-1, -2)};
+            _scroll = new Android.Support.V4.Widget.NestedScrollView(this) {LayoutParameters = new LinearLayout.LayoutParams(-1, 0, 1)};
+            _scroll.AddView(Content());
+            _zoomView = new AppZoomView(this) {Visibility = ViewStates.Gone};
+
+            _view.AddView(_topBar);
+            _view.AddView(_scroll);
+            _view.AddView(_zoomView);
+
+            SetStatusBarColor(Colors.StatusBar);
+            SetContentView(_view);
+        }
 
         private LinearLayout Content()
         {

@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
+using Android.OS;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
@@ -23,6 +24,21 @@ namespace welmetro.vissengids.droid.Screens.Fish
         private AppNavigationBar _topBar;
         private Android.Support.V4.Widget.NestedScrollView _scroll;
         private Legislation _floraFauna, _redList, _fishery, _none;
+
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -1), Orientation = Orientation.Vertical };
+
+            _topBar = new AppNavigationBar(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -2) };
+            _scroll = new Android.Support.V4.Widget.NestedScrollView(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, 0, 1) };
+            _scroll.AddView(Content());
+
+            _view.AddView(_topBar);
+            _view.AddView(_scroll);
+
+            SetStatusBarColor(Colors.StatusBar);
+            SetContentView(_view);
+        }
 
         private LinearLayout Content()
         {

@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Content.PM;
 using Android.Content.Res;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using welmetro.vissengids.droid.UI.Elements;
@@ -18,6 +19,20 @@ namespace welmetro.vissengids.droid.Screens.Fish
         private LinearLayout _view;
         private AppNavigationBar _topBar;
         private AppZoomView _zoomView;
+
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -1), Orientation = Android.Widget.Orientation.Vertical };
+
+            _topBar = new AppNavigationBar(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -2) };
+            _zoomView = new AppZoomView(this);
+
+            _view.AddView(_topBar);
+            _view.AddView(_zoomView);
+
+            SetStatusBarColor(Colors.StatusBar);
+            SetContentView(_view);
+        }
 
         protected override void DataLoaded()
         {
