@@ -427,7 +427,8 @@ namespace Android.Gms.Location
     }
 
     /// <summary>
-    /// The GPS is always on; listeners hear every fix the phone's host supplies.
+    /// The GPS is always on; listeners hear every fix the phone's host supplies, a new one the
+    /// last fix at once.
     /// </summary>
     internal sealed class PhoneLocationApi : Java.Lang.Object, ISettingsApi, IFusedLocationProviderApi
     {
@@ -445,6 +446,11 @@ namespace Android.Gms.Location
             if (!Android.Device.Phone.LocationListeners.Contains(listener))
             {
                 Android.Device.Phone.LocationListeners.Add(listener);
+                var last = Android.Device.Phone.Location;
+                if (last != null)
+                {
+                    Android.Device.Phone.Post(() => listener.OnLocationChanged(last));
+                }
             }
             return Ok;
         }

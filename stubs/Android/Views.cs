@@ -632,7 +632,8 @@ namespace Android.Animation
     }
 
     /// <summary>
-    /// An animation ends as soon as it starts: listeners hear start, the final value, then end.
+    /// An animation ends on the next frame after it starts, as the UI thread's next message:
+    /// listeners hear start, then the final value and end.
     /// </summary>
     public abstract class Animator : Java.Lang.Object
     {
@@ -665,8 +666,14 @@ namespace Android.Animation
             {
                 listener.OnAnimationStart(this);
             }
-            Apply();
-            End();
+            Phone.Post(() =>
+            {
+                if (IsRunning)
+                {
+                    Apply();
+                    End();
+                }
+            });
         }
 
         public virtual void Cancel()

@@ -32,7 +32,7 @@ namespace Zaldenia.Android.Base.Base
         /// <summary>
         /// The open screens, oldest first, so that going back to a view type closes those above it.
         /// </summary>
-        private static readonly List<Activity> _screens = new List<Activity>();
+        private static List<Activity> _screens => BaseApplication.Screens;
 
         private const int PermissionRequestCode = 200;
         private const int LibraryRequestCode = 100;

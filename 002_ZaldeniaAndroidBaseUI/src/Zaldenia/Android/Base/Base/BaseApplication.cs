@@ -27,6 +27,7 @@ using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
@@ -62,6 +63,11 @@ namespace Zaldenia.Android.Base.Base
         /// through ?. or an early return.
         /// </summary>
         public static Activity CurrentActivity { get; set; }
+
+        /// <summary>
+        /// The open screens of every view model type, oldest first.
+        /// </summary>
+        internal static List<Activity> Screens { get; } = new List<Activity>();
 
         /// <summary>
         /// The media pick under way, whose OnSuccess gets the photo that comes back to the screen.
