@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content.PM;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using welmetro.vissengids.droid.UI.Elements;
@@ -22,6 +23,39 @@ namespace welmetro.vissengids.droid.Screens.Common
         private AppButton _read;
         private AppCheckbox _check;
         private AppButton _next;
+
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this)
+            {
+                LayoutParameters = new LinearLayout.LayoutParams(-1, -1),
+                Orientation = Orientation.Vertical
+            };
+
+            _topBar = new AppNavigationBar(this);
+
+            _html = new Android.Webkit.WebView(this)
+            {
+                LayoutParameters = new LinearLayout.LayoutParams(-1, 0, 1f)
+            };
+
+            _read = new AppButton(this, ButtonType.Cancel);
+
+            _check = new AppCheckbox(this);
+            _check.CheckedChange -= OnCheckedChanged;
+            _check.CheckedChange += OnCheckedChanged;
+
+            _next = new AppButton(this);
+
+            _view.AddView(_topBar);
+            _view.AddView(_html);
+            _view.AddView(_read);
+            _view.AddView(_check);
+            _view.AddView(_next);
+
+            SetStatusBarColor(Colors.StatusBar);
+            SetContentView(_view);
+        }
 
         private void OnCheckedChanged(object sender, System.EventArgs e)
         {

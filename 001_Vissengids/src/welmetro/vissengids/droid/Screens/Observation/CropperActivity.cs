@@ -3,6 +3,7 @@ using System.IO;
 using Android.App;
 using Android.Content.PM;
 using Android.Graphics;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Android.Webkit;
@@ -30,6 +31,53 @@ namespace welmetro.vissengids.droid.Screens.Observation
         private TextView _cropInstruction;
         private AppButton _scan;
         private AppIconButton _new;
+
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this)
+            {
+                LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent),
+                Orientation = Orientation.Vertical
+            };
+
+            _view.SetBackgroundColor(Colors.BlueDark);
+
+                _topBar = new AppNavigationBar(this);
+
+                _cropper = new CropImageView(this)
+                {
+                    LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 0, 1)
+                };
+
+                _cropInstruction = new TextView(this)
+                {
+                    LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent),
+                    Gravity = GravityFlags.Center
+                };
+
+                _cropInstruction.SetPadding(16.DpToPx(), 16.DpToPx(), 16.DpToPx(), 16.DpToPx());
+                _cropInstruction.SetSize(14);
+                _cropInstruction.SetFont(Fonts.Regular);
+                _cropInstruction.SetTextColor(Color.White);
+
+                _scan = new AppButton(this);
+                _scan.Click -= OnScanClick;
+                _scan.Click += OnScanClick;
+
+                _new = new AppIconButton(this, null);
+                _new.Click -= OnNewClick;
+                _new.Click += OnNewClick;
+
+            _view.AddView(_topBar);
+            _view.AddView(_cropper);
+            _view.AddView(_cropInstruction);
+            _view.AddView(_scan);
+            _view.AddView(_new);
+
+            SetStatusBarColor(Colors.StatusBar);
+
+            SetContentView(_view);
+        }
 
         private void OnScanClick(object sender, EventArgs e)
         {

@@ -2,6 +2,7 @@ using System;
 using Android.App;
 using Android.Content.PM;
 using Android.Graphics;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Android.Webkit;
@@ -49,6 +50,50 @@ namespace welmetro.vissengids.droid.Screens.Observation
         private AppIconButton _report;
         #endregion
         
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this)
+            {
+                LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent),
+                Orientation = Orientation.Vertical
+            };
+
+            _topBar = new AppNavigationBar(this);
+
+            #region FOOTER
+            _footer = new LinearLayout(this)
+            {
+                LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent),
+                Orientation = Orientation.Vertical
+            };
+
+            _footer.SetBackgroundColor(Colors.Blue);
+
+            _save = new AppButton(this)
+            {
+                Visibility = ViewStates.Gone
+            };
+
+            _new = new AppButton(this);
+
+            _report = new AppIconButton(this, null);
+            _report.Click -= OnReportClick;
+            _report.Click += OnReportClick;
+
+            _footer.AddView(_save);
+            _footer.AddView(_new);
+            _footer.AddView(_report);
+            #endregion
+
+            _view.AddView(_topBar);
+            _view.AddView(Scroll());
+            _view.AddView(_footer);
+
+            SetStatusBarColor(Colors.StatusBar);
+
+            SetContentView(_view);
+        }
+
         private NestedScrollView Scroll()
         {
             var scroll = new NestedScrollView(this)

@@ -1,6 +1,8 @@
 using Android.App;
 using Android.Content.PM;
 using Android.Graphics;
+using Android.OS;
+using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using Android.Webkit;
@@ -50,6 +52,107 @@ namespace welmetro.vissengids.droid.Screens.Observation
         private AppIconButton _report;
         #endregion
 
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = new LinearLayout(this)
+            {
+                LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent),
+                Orientation = Orientation.Vertical
+            };
+
+                _topBar = new AppNavigationBar(this);
+
+            _view.AddView(_topBar);
+
+                var image = new RelativeLayout(this)
+                {
+                    LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 160.DpToPx())
+                };
+
+                    #region IMAGE
+                    _image = new ImageView(this)
+                    {
+                        LayoutParameters = new RelativeLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent)
+                    };
+
+                    _image.SetScaleType(ImageView.ScaleType.CenterCrop);
+
+                    _overlay = new View(this)
+                    {
+                        LayoutParameters = new RelativeLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent),
+                        Alpha = 0.5f,
+                        Visibility = ViewStates.Gone
+                    };
+
+                    _overlay.SetBackgroundColor(Color.White);
+
+                    image.AddView(_image);
+                    image.AddView(_overlay);
+                    #endregion
+
+            _view.AddView(image);
+
+                #region UI
+                _list = new BaseRecyclerView(this)
+                {
+                    LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 0, 1),
+                    OverScrollMode = OverScrollMode.Never
+                };
+
+                _list.SetLayoutManager(new LinearLayoutManager(this, LinearLayoutManager.Vertical, false));
+                #endregion
+
+            _view.AddView(_list);
+
+                #region ERROR
+                _content = new LinearLayout(this)
+                {
+                    LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 0, 1),
+                    Orientation = Orientation.Vertical
+                };
+
+                _noScore = ViewBuilder.CreateView<TextView>(this, ViewBuilder.Match, 55.DpToPx(), _content);
+                _noScore.Gravity = GravityFlags.Center;
+                _noScore.SetBackgroundColor(Colors.Red);
+                _noScore.SetTextColor(Color.White);
+
+                _title = ViewBuilder.CreateView<TextView>(this, ViewBuilder.Match, ViewBuilder.Wrap, _content);
+                _title.SetFont(Fonts.Bold);
+                _title.SetTextColor(Colors.Blue);
+
+                _subTitle = ViewBuilder.CreateView<TextView>(this, ViewBuilder.Match, ViewBuilder.Wrap, _content);
+                _subTitle.SetTextColor(Colors.Grey);
+
+                _tips = ViewBuilder.CreateView<WebView>(this, ViewBuilder.Match, ViewBuilder.Wrap, _content);
+                #endregion
+
+            _view.AddView(_content);
+
+                #region FOOTER
+                _footer = new LinearLayout(this)
+                {
+                    LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent),
+                    Orientation = Orientation.Vertical
+                };
+
+                _footer.SetBackgroundColor(Colors.Blue);
+
+                _new = new AppButton(this);
+
+                _report = new AppIconButton(this, null);
+                _report.Click -= OnReportClick;
+                _report.Click += OnReportClick;
+
+                _footer.AddView(_new);
+                _footer.AddView(_report);
+                #endregion
+
+            _view.AddView(_footer);
+
+            SetStatusBarColor(Colors.StatusBar);
+
+            SetContentView(_view);
+        }
 
         protected override void DataLoaded()
         {
