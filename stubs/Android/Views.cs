@@ -768,11 +768,6 @@ namespace Android.Animation
             return new ObjectAnimator { _target = target, _propertyName = propertyName, Values = values };
         }
 
-        /// <summary>
-        /// Moves on the UI thread's next turn: a phone draws the frames after the code that started them.
-        /// </summary>
-        public override void Start() => Phone.Post(base.Start);
-
         public new ObjectAnimator SetDuration(long duration)
         {
             base.SetDuration(duration);

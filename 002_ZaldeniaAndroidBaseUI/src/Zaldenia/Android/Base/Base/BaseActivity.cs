@@ -29,11 +29,6 @@ namespace Zaldenia.Android.Base.Base
     public abstract class BaseActivity<T> : AppCompatActivity, IBaseActivity where T : ViewModel
     {
         #region Attributes
-        /// <summary>
-        /// The open screens, oldest first, so that going back to a view type closes those above it.
-        /// </summary>
-        private static List<Activity> _screens => BaseApplication.Screens;
-
         private const int PermissionRequestCode = 200;
         private const int LibraryRequestCode = 100;
         private const int CameraRequestCode = 101;
@@ -56,7 +51,7 @@ namespace Zaldenia.Android.Base.Base
         {
             base.OnCreate(savedInstanceState);
             BaseApplication.CurrentActivity = this;
-            _screens.Add(this);
+            BaseApplication.Screens.Add(this);
 
             Guid.TryParse(Intent?.GetStringExtra(Constants.NAVIGATIONGUID), out var guid);
             NavigationGuid = guid;
@@ -87,7 +82,7 @@ namespace Zaldenia.Android.Base.Base
         protected override void OnDestroy()
         {
             DismissLoader();
-            _screens.Remove(this);
+            BaseApplication.Screens.Remove(this);
             base.OnDestroy();
         }
 
@@ -150,8 +145,8 @@ namespace Zaldenia.Android.Base.Base
         {
             RunOnUiThread(() =>
             {
-                var target = _screens.FindLastIndex(i => isViewType(ViewTypeOf(i)));
-                _screens.Skip(target + 1).ToList().ForEach(i => i.Finish());
+                var target = BaseApplication.Screens.FindLastIndex(i => isViewType(ViewTypeOf(i)));
+                BaseApplication.Screens.Skip(target + 1).ToList().ForEach(i => i.Finish());
             });
         }
 
@@ -170,7 +165,7 @@ namespace Zaldenia.Android.Base.Base
             {
                 if (isRootState)
                 {
-                    _screens.Skip(1).ToList().ForEach(i => i.Finish());
+                    BaseApplication.Screens.Skip(1).ToList().ForEach(i => i.Finish());
                 }
                 else
                 {

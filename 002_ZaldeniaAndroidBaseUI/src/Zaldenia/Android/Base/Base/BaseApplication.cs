@@ -65,7 +65,7 @@ namespace Zaldenia.Android.Base.Base
         public static Activity CurrentActivity { get; set; }
 
         /// <summary>
-        /// The open screens of every view model type, oldest first.
+        /// The open screens, oldest first, so that going back to a view type closes those above it.
         /// </summary>
         internal static List<Activity> Screens { get; } = new List<Activity>();
 
