@@ -58,10 +58,9 @@ namespace Vissengids.Core.Controllers
             MainViewModel viewModel = null;
 
             //Crude way, but somewhat effective, Try until we hit the MainViewModel useing the NavigationCache
-            NavigationController controller = (NavigationController) BaseNavigationController.Instance;
             while (viewModel == null)
             {
-                viewModel = controller.GetMainViewModel();
+                viewModel = (BaseNavigationController.Instance as NavigationController)?.GetMainViewModel();
                 await Task.Delay(100);
             }
             
