@@ -107,9 +107,9 @@ namespace Vissengids.Tests.App
         [Fact]
         public void MyScansDeletesTheSelectedScansAndOpensOne()
         {
+            using var app = new AppSession();
             Cache.DeleteItems(Cache.GetItems<Observation>());
             Cache.SaveItems(new[] { "baars", "snoek", "brasem" }.Select((fish, i) => new Observation { Id = "scan-" + fish, FishId1 = "fish-" + fish, Score1 = 0.8, Created = DateTime.Now.AddMinutes(-i) }));
-            using var app = new AppSession();
 
             app.Tap("i_menu");
             app.Tap("Mijn scans");
