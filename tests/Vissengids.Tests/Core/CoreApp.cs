@@ -16,7 +16,7 @@ namespace Vissengids.Tests.Core
     /// </summary>
     static class CoreApp
     {
-        static bool _api;
+        static bool _listening;
         static MainViewModel _main;
         static readonly List<object> _raised = new List<object>();
 
@@ -28,9 +28,9 @@ namespace Vissengids.Tests.Core
         /// </summary>
         public static async Task<MainViewModel> StartAsync(bool restart = false)
         {
-            if (!_api)
+            if (!_listening)
             {
-                _api = true;
+                _listening = true;
                 await StartApiAsync();
                 BaseNavigationController.OnNavigationRequest += (s, e) => Raise(e.NavigationParameters.BaseViewModel);
                 BaseNavigationController.OnBackRequest += (s, e) => Raise(e);
