@@ -19,7 +19,7 @@ namespace Vissengids.Tests.App
             app.Tap("WETGEVING");
             Assert.StartsWith("screen: LegislationActivity", app.Screen);
             Assert.Contains("VISSERIJWET", app.Screen);
-            app.Do("back");
+            app.Tap("arrow_left");
 
             app.Tap("Vergroot afbeelding");
             Assert.StartsWith("screen: PhotoActivity", app.Screen);

@@ -50,7 +50,7 @@ namespace Vissengids.Tests.App
                 Assert.StartsWith("screen: AcceptTermsActivity", app.Screen);
                 Assert.Contains("Verder (disabled)", app.Screen);
                 Assert.StartsWith("screen: HtmlActivity", app.Tap("privacyverklaring"));
-                app.Do("back");
+                app.Tap("arrow_left");
 
                 app.Tap("Ik ga akkoord");
                 app.Tap("Verder");

@@ -33,6 +33,7 @@ namespace welmetro.vissengids.droid.Screens.Common
             };
 
             _topBar = new AppNavigationBar(this);
+            _topBar.SetBackNavigation(OnBackPressed);
 
             _html = new Android.Webkit.WebView(this)
             {

@@ -27,6 +27,7 @@ namespace welmetro.vissengids.droid.Screens.Common
             _view = new LinearLayout(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -1), Orientation = Orientation.Vertical };
 
             _topBar = new AppNavigationBar(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -2) };
+            _topBar.SetBackNavigation(OnBackPressed);
             var scroll = new ScrollView(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, 0, 1) };
             _html = new WebView(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -2) };
             scroll.AddView(_html);

@@ -63,6 +63,7 @@ namespace welmetro.vissengids.droid.Screens.Fish
             _view = new LinearLayout(this) {LayoutParameters = new LinearLayout.LayoutParams(-1, -1), Orientation = Orientation.Vertical};
 
             _topBar = new AppNavigationBar(this) {LayoutParameters = new LinearLayout.LayoutParams(-1, -2)};
+            _topBar.SetBackNavigation(OnBackPressed);
             _scroll = new Android.Support.V4.Widget.NestedScrollView(this) {LayoutParameters = new LinearLayout.LayoutParams(-1, 0, 1)};
             _scroll.AddView(Content());
             _zoomView = new AppZoomView(this) {Visibility = ViewStates.Gone};

@@ -25,6 +25,7 @@ namespace welmetro.vissengids.droid.Screens.Fish
             _view = new LinearLayout(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -1), Orientation = Android.Widget.Orientation.Vertical };
 
             _topBar = new AppNavigationBar(this) { LayoutParameters = new LinearLayout.LayoutParams(-1, -2) };
+            _topBar.SetBackNavigation(OnBackPressed);
             _zoomView = new AppZoomView(this);
 
             _view.AddView(_topBar);

@@ -43,6 +43,7 @@ namespace welmetro.vissengids.droid.Screens.Observation
             _view.SetBackgroundColor(Colors.BlueDark);
 
                 _topBar = new AppNavigationBar(this);
+                _topBar.SetCloseNavigation(OnBackPressed);
 
                 _cropper = new CropImageView(this)
                 {

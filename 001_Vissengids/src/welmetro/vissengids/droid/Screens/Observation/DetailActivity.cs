@@ -59,6 +59,7 @@ namespace welmetro.vissengids.droid.Screens.Observation
             };
 
             _topBar = new AppNavigationBar(this);
+            _topBar.SetBackNavigation(OnBackPressed);
 
             #region FOOTER
             _footer = new LinearLayout(this)

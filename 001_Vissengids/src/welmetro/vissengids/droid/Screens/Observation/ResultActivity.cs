@@ -61,6 +61,7 @@ namespace welmetro.vissengids.droid.Screens.Observation
             };
 
                 _topBar = new AppNavigationBar(this);
+                _topBar.SetCloseNavigation(OnBackPressed);
 
             _view.AddView(_topBar);
 
