@@ -133,6 +133,10 @@ namespace Zaldenia.Android.Location
             {
                 await RequestLocationUpdates();
             }
+            else
+            {
+                _googleApiClient?.Connect();
+            }
         }
 
         public void Stop()
@@ -140,6 +144,7 @@ namespace Zaldenia.Android.Location
             if(_googleApiClient != null && _googleApiClient.IsConnected)
             {
                 LocationServices.FusedLocationApi.RemoveLocationUpdates(_googleApiClient, this);
+                _googleApiClient.Disconnect();
             }
         }
 
@@ -174,6 +179,10 @@ namespace Zaldenia.Android.Location
             if(_googleApiClient != null && _googleApiClient.IsConnected)
             {
                 await RequestLocationUpdates();
+            }
+            else
+            {
+                _googleApiClient?.Connect();
             }
         }
 

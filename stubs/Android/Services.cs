@@ -290,6 +290,8 @@ namespace Android.Gms.Common.Apis
 
         public abstract void Connect();
 
+        public abstract void Disconnect();
+
         public sealed class Builder : Java.Lang.Object
         {
             private readonly List<IConnectionCallbacks> _callbacks = new List<IConnectionCallbacks>();
@@ -334,6 +336,11 @@ namespace Android.Gms.Common.Apis
                 _connected = true;
                 _callbacks.ForEach(c => c.OnConnected(null));
             });
+        }
+
+        public override void Disconnect()
+        {
+            _connected = false;
         }
     }
 

@@ -1,6 +1,7 @@
 using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.DL.Contracts;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Zaldenia.Core.DL
 {
@@ -61,6 +62,7 @@ namespace Zaldenia.Core.DL
                 {
                     _cache.Remove(key);
                 }
+                _cache.Keys.Where(i => i.StartsWith(key + "_")).ToList().ForEach(i => _cache.Remove(i));
                 Database.SaveItem(item, forceInsert);
             }
         }
@@ -80,6 +82,7 @@ namespace Zaldenia.Core.DL
                 {
                     _cache.Remove(key);
                 }
+                _cache.Keys.Where(i => i.StartsWith(key + "_")).ToList().ForEach(i => _cache.Remove(i));
                 Database.SaveItems(Items, insertAllItems);
             }
         }
@@ -95,6 +98,7 @@ namespace Zaldenia.Core.DL
                 {
                     _cache.Remove(key);
                 }
+                _cache.Keys.Where(i => i.StartsWith(key + "_")).ToList().ForEach(i => _cache.Remove(i));
                 Database.DeleteItem(Item);
             }
         }
@@ -109,6 +113,7 @@ namespace Zaldenia.Core.DL
                 {
                     _cache.Remove(key);
                 }
+                _cache.Keys.Where(i => i.StartsWith(key + "_")).ToList().ForEach(i => _cache.Remove(i));
                 Database.DeleteItems(Items);
             }
         }

@@ -223,12 +223,17 @@ namespace Zaldenia.Core.DL
             {
                 items.ForEach(i => SaveItem(i, insertAllItems));
             }
-            finally
+            catch
             {
                 if (!isAlreadyInTransaction)
                 {
-                    EndTransaction();
+                    Rollback();
                 }
+                throw;
+            }
+            if (!isAlreadyInTransaction)
+            {
+                EndTransaction();
             }
         }
 
@@ -254,7 +259,7 @@ namespace Zaldenia.Core.DL
         public int DeleteItem<TEntity>(TEntity input)
             where TEntity: IEntity, new()
         {
-            var id = GetPrimaryKeyProperty<TEntity>().GetValue(input);
+            var id = input == null ? null : GetPrimaryKeyProperty<TEntity>().GetValue(input);
 
             if (!IsInTransaction)
             {
@@ -273,7 +278,7 @@ namespace Zaldenia.Core.DL
 
         public void DeleteItems<T>(IEnumerable<T> Items) where T : IEntity, new()
         {
-            Log("DeleteItems: " + typeof(T).Name + "  " + Items.Count());
+            Log("DeleteItems: " + typeof(T).Name + "  " + Items?.Count());
             lock (Locker)
             {
                 if (Items != null && Items.Count() > 0)
@@ -295,12 +300,17 @@ namespace Zaldenia.Core.DL
                             }
                         }
                     }
-                    finally
+                    catch
                     {
                         if (!isAlreadyInTransaction)
                         {
-                            Commit();
+                            Rollback();
                         }
+                        throw;
+                    }
+                    if (!isAlreadyInTransaction)
+                    {
+                        Commit();
                     }
                 }
             }

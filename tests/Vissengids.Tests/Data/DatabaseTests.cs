@@ -12,6 +12,7 @@ namespace Vissengids.Tests.Data
     {
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
+        [NotNull]
         public string Text { get; set; }
     }
 
@@ -59,6 +60,37 @@ namespace Vissengids.Tests.Data
             }
             finally
             {
+                await Modules.Unload(typeof(Database));
+            }
+        }
+
+        [Fact]
+        public async Task AFailedBatchIsUndoneAndTheCacheForgetsWhatWasSaved()
+        {
+            await Modules.Unload(typeof(Database));
+            await Modules.Load(Assembly, typeof(Database));
+            try
+            {
+                Database.ClearTable<Note>();
+                var cache = new Cache();
+
+                Assert.Null(cache.GetItem<Note>(1));
+                Cache.SaveItem(new Note { Text = "a" });
+                Assert.Equal("a", cache.GetItem<Note>(1).Text);
+                Cache.SaveItem(new Note { Id = 1, Text = "b" });
+                Assert.Equal("b", cache.GetItem<Note>(1).Text);
+                Cache.DeleteItem(cache.GetItem<Note>(1));
+                Assert.Null(cache.GetItem<Note>(1));
+
+                Cache.SaveItem(new Note { Text = "kept" });
+                Assert.ThrowsAny<Exception>(() => Cache.SaveItems(new[] { new Note { Text = "c" }, new Note() }));
+                var kept = Assert.Single(Cache.GetItems<Note>());
+                Assert.ThrowsAny<Exception>(() => Cache.DeleteItems(new[] { kept, null }));
+                Assert.Equal("kept", Assert.Single(Cache.GetItems<Note>()).Text);
+            }
+            finally
+            {
+                Cache.ClearCache();
                 await Modules.Unload(typeof(Database));
             }
         }
