@@ -249,7 +249,18 @@ namespace Android.App
             }
         }
 
-        public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
+        /// <summary>
+        /// Tracks back, so that its release goes to OnBackPressed.
+        /// </summary>
+        public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e)
+        {
+            if (keyCode == Keycode.Back)
+            {
+                e.StartTracking();
+                return true;
+            }
+            return false;
+        }
     }
 }
 

@@ -856,7 +856,11 @@ namespace Android.Device
                 }
                 else if (dialog != null)
                 {
-                    if (!dialog.OnKeyDown(Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back)))
+                    // As on the phone, the release of back reaches OnBackPressed only when its
+                    // press was tracked.
+                    var down = new KeyEvent(KeyEventActions.Down, Keycode.Back);
+                    dialog.OnKeyDown(Keycode.Back, down);
+                    if (down.IsTracking)
                     {
                         dialog.OnBackPressed();
                     }

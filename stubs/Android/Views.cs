@@ -123,6 +123,10 @@ namespace Android.Views
         public KeyEventActions Action { get; }
 
         public Keycode KeyCode { get; }
+
+        public bool IsTracking { get; private set; }
+
+        public void StartTracking() => IsTracking = true;
     }
 
     public sealed class MotionEvent : Java.Lang.Object
@@ -656,6 +660,15 @@ namespace Android.Animation
         public ITimeInterpolator Interpolator { get; private set; }
 
         public void AddListener(IAnimatorListener listener) => _listeners.Add(listener);
+
+        /// <summary>
+        /// Drops every listener, the AnimationEnd handlers among them.
+        /// </summary>
+        public void RemoveAllListeners()
+        {
+            _listeners.Clear();
+            AnimationEnd = null;
+        }
 
         public virtual void SetInterpolator(ITimeInterpolator value) => Interpolator = value;
 

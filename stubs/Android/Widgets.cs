@@ -618,8 +618,9 @@ namespace Android.Support.V4.View
 namespace Android.Support.V7.Widget
 {
     /// <summary>
-    /// No recycling and no scrolling: every item of the adapter gets a bound row, rebuilt when the
-    /// adapter reports a change.
+    /// No recycling: every item of the adapter gets a bound row, rebuilt when the adapter reports a
+    /// change. Three rows show at a time; scrolling to a row that does not show moves them the least
+    /// that shows it and tells the scroll listeners that the scroll has come to rest.
     /// </summary>
     public class RecyclerView : ViewGroup
     {
@@ -708,7 +709,17 @@ namespace Android.Support.V7.Widget
 
         public void AddOnScrollListener(OnScrollListener listener) => _scrollListeners.Add(listener);
 
-        public void ScrollToPosition(int position) => _scrollListeners.ToList().ForEach(l => l.OnScrollStateChanged(this, ScrollStateIdle));
+        internal int FirstShown { get; private set; }
+
+        public void ScrollToPosition(int position)
+        {
+            var first = Math.Max(0, Math.Min(position < FirstShown ? position : Math.Max(FirstShown, position - 2), ChildCount - 3));
+            if (first != FirstShown)
+            {
+                FirstShown = first;
+                _scrollListeners.ToList().ForEach(l => l.OnScrollStateChanged(this, ScrollStateIdle));
+            }
+        }
 
         public void SmoothScrollToPosition(int position) => CurrentLayout?.SmoothScrollToPosition(this, new State(), position);
 
@@ -743,9 +754,9 @@ namespace Android.Support.V7.Widget
         {
         }
 
-        public int FindFirstVisibleItemPosition() => View?.ChildCount > 0 ? 0 : -1;
+        public int FindFirstVisibleItemPosition() => View?.ChildCount > 0 ? View.FirstShown : -1;
 
-        public int FindLastVisibleItemPosition() => (View?.ChildCount ?? 0) - 1;
+        public int FindLastVisibleItemPosition() => View?.ChildCount > 0 ? Math.Min(View.FirstShown + 2, View.ChildCount - 1) : -1;
     }
 
     public class LinearSmoothScroller : Java.Lang.Object

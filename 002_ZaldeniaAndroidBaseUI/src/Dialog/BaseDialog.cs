@@ -114,12 +114,12 @@ namespace Zaldenia.Android.Base.UI.Dialog
         public bool IsCancelable = true;
 
         /// <summary>
-        /// When not cancelable, returning true consumes every key, back included. Otherwise keys
-        /// are reported unhandled, without the base handling.
+        /// When not cancelable, returning true consumes every key, back included. Otherwise the
+        /// base handling runs, which tracks back so that its release cancels the dialog.
         /// </summary>
         public override bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e)
         {
-            return !IsCancelable;
+            return !IsCancelable || base.OnKeyDown(keyCode, e);
         }
         public int DpToPx(int dp)
         {

@@ -215,6 +215,7 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
                     case SlideMode.Default:
                         _leftMenuView.Visibility = ViewStates.Visible;
                         _rightMenuView.Visibility = ViewStates.Gone;
+                        RightMenuOut = false;
                         if (show)
                         {
                             AnimateLayout(_contentView, _contentView.GetX(), _leftMenuWidth, _layoutSpeed, "translationX", null,
@@ -272,6 +273,7 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
                         {
                             _leftMenuView.Visibility = ViewStates.Gone;
                             _rightMenuView.Visibility = ViewStates.Visible;
+                            LeftMenuOut = false;
                             AnimateLayout(_contentView, _contentView.GetX(), -_rightMenuWidth, _layoutSpeed, "translationX", null,
                                 () =>
                                 {
@@ -443,6 +445,8 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
         {
             if (_animator != null)
             {
+                // Without its listeners, so that the cancelled animation's end does not undo the new one.
+                _animator.RemoveAllListeners();
                 _animator.Cancel();
                 _animator = null;
             }

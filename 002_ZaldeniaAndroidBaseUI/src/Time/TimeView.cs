@@ -112,6 +112,7 @@ namespace Zaldenia.Android.Base.UI.Time
 
             if (SelectedHours > 23) SelectedHours = 23;
             if (SelectedMinutes > 59) SelectedMinutes = 59;
+            _selectedHourMin = _selectedHourMax = SelectedHours;
 
             hoursAdapter.SelectedTime = SelectedHours;
             minutesAdapter.SelectedTime = SelectedMinutes;
@@ -131,6 +132,7 @@ namespace Zaldenia.Android.Base.UI.Time
 
             if (SelectedHours > 23) SelectedHours = 23;
             if (SelectedMinutes > 59) SelectedMinutes = 59;
+            _selectedHourMin = _selectedHourMax = SelectedHours;
 
             hoursAdapter.SelectedTime = SelectedHours;
             minutesAdapter.SelectedTime = SelectedMinutes;
@@ -437,7 +439,7 @@ namespace Zaldenia.Android.Base.UI.Time
                             #region min date
                             if (min.HasValue)
                             {
-                                if (min.Value.Date >= DateTime.Now.Date)
+                                if (min.Value.Date >= Date.Date)
                                 {
                                     if ((hour && selected <= min.Value.Hour) || (!hour && selected < min.Value.Minute && this._selectedHourMin <= min.Value.Hour))
                                     {
@@ -467,7 +469,7 @@ namespace Zaldenia.Android.Base.UI.Time
                             #region  Max date        
                             if (max.HasValue)
                             {
-                                if (max.Value.Date >= DateTime.Now.Date)
+                                if (max.Value.Date <= Date.Date)
                                 {
                                     if ((hour && selected > max.Value.Hour) || (!hour && selected > max.Value.Minute && this._selectedHourMax >= max.Value.Hour))
                                     {

@@ -4,7 +4,12 @@ using Android.App;
 using Android.Device;
 using Android.Provider;
 using Android.Content;
+using Android.Views;
+using Android.Widget;
 using Zaldenia.Android.Base.Base;
+using Zaldenia.Android.Base.UI.Dialog;
+using Zaldenia.Android.Base.UI.SlideMenu;
+using Zaldenia.Android.Base.UI.Time;
 using Zaldenia.Android.Utils;
 using Zaldenia.Core;
 using Zaldenia.Core.Commands;
@@ -106,6 +111,56 @@ namespace Vissengids.Tests.Android
 
             session.Do(() => session.Navigation.GoBack(BackRequestType.Default));
             Assert.Null(Phone.Top);
+        }
+
+        [Fact]
+        public void SlideMenuShowsOneMenuAndAToggleInsideTheSlideKeepsIt()
+        {
+            using var session = new PhoneSession();
+            SlideMenuView menu = null;
+            var left = new LinearLayout(Phone.Top);
+            session.Do(() =>
+            {
+                menu = new SlideMenuView(Phone.Top);
+                menu.SetContent(new LinearLayout(Phone.Top), left, new LinearLayout(Phone.Top));
+                menu.ToggleRightMenu();
+            });
+            session.Do(() => menu.ToggleLeftMenu());
+            Assert.Equal((true, false), (menu.LeftMenuOut, menu.RightMenuOut));
+
+            // Closed and opened again before the slide ends.
+            session.Do(() => { menu.ToggleLeftMenu(); menu.ToggleLeftMenu(); });
+            Assert.Equal(ViewStates.Visible, left.Visibility);
+        }
+
+        [Fact]
+        public void TimePickerHoldsToTheMinimumOnlyOnItsDay()
+        {
+            using var session = new PhoneSession();
+            var tomorrow = DateTime.Today.AddDays(1).AddHours(10);
+            TimeView picker = null;
+            session.Do(() =>
+            {
+                picker = new TimeView(Phone.Top);
+                picker.SetMinTime(DateTime.Today.AddHours(14));
+                picker.SelectTime(tomorrow);
+            });
+            Assert.Equal(tomorrow, picker.SelectedTime);
+        }
+
+        [Fact]
+        public void LoaderComesFromItsOwnClassAndBackCancelsACancelableOverlay()
+        {
+            using var session = new PhoneSession();
+            session.Do(() => session.Navigation.Navigate(null, TestScreen.Detail));
+            CoreLoaderDialog loader = null;
+            session.Do(() => loader = BaseApplication.GetLoader());
+            Assert.NotNull(loader);
+
+            session.Do(() => { loader.IsCancelable = true; loader.Show(); });
+            Phone.Back();
+            Assert.True(Phone.WaitIdle());
+            Assert.False(loader.IsShowing);
         }
     }
 }

@@ -78,6 +78,7 @@ namespace Vissengids.Tests.Android
     }
 
     [ViewType(TestScreen.Detail)]
+    [DialogType(typeof(TestAlert))]
     public class DetailActivity : TestActivity { }
 
     [ViewType(TestScreen.Detail)]

@@ -402,11 +402,11 @@ namespace Zaldenia.Android.Base.Base
 
         /// <summary>
         /// Prefixes each message with the full name of the runtime type, so subclasses log under
-        /// their own name, and with the method of the current stack frame.
+        /// their own name, and with the calling method.
         /// </summary>
         private void Log(string message)
         {
-            var m = new StackTrace().GetFrame(0);
+            var m = new StackTrace().GetFrame(1);
             Zaldenia.Core.Common.Debug.WriteLine($"[{GetType().FullName}][{m.GetMethod()}] - {message}");
         }
 
@@ -493,7 +493,7 @@ namespace Zaldenia.Android.Base.Base
                             Log($"Trying to create {interfaceType} with type: {typeInfo.AsType()}");
                             return typeInfo.AsType();
                         }
-                        else if (attribute.ViewType == param)
+                        else if (Equals(attribute.ViewType, param))
                         {
                             Log($"Trying to create {interfaceType} with type: {typeInfo.AsType()}");
                             return typeInfo.AsType();
@@ -586,9 +586,9 @@ namespace Zaldenia.Android.Base.Base
 
         /// <summary>
         /// Creates an alert dialog for the current activity. The class is chosen in this order: the
-        /// activity's DialogTypeAttribute, a BaseAlertDialog subclass marked with DefaultAttribute,
-        /// any BaseAlertDialog subclass, then CoreAlertDialog itself. Returns null without an
-        /// activity.
+        /// activity's DialogTypeAttribute when it names a CoreAlertDialog, a BaseAlertDialog
+        /// subclass marked with DefaultAttribute, any BaseAlertDialog subclass, then CoreAlertDialog
+        /// itself. Returns null without an activity.
         /// </summary>
         public static CoreAlertDialog GetAlert()
         {
@@ -597,11 +597,10 @@ namespace Zaldenia.Android.Base.Base
                 Assembly assembly = CurrentActivity.GetType().Assembly;
 
                 var attribute = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
-                if (attribute != default)
+                if (attribute is DialogTypeAttribute named && typeof(CoreAlertDialog).IsAssignableFrom(named.DialogType))
                 {
                     var dialogTypeAttribute = (attribute as DialogTypeAttribute);
-                    // The dialog type must have a constructor that takes the activity. The result
-                    // is null when the created object is not a CoreAlertDialog.
+                    // The dialog type must have a constructor that takes the activity.
                     return Activator.CreateInstance(dialogTypeAttribute.DialogType, CurrentActivity) as CoreAlertDialog;
                 }
 
@@ -630,7 +629,8 @@ namespace Zaldenia.Android.Base.Base
 
         /// <summary>
         /// Creates a loader dialog in the same order as GetAlert, but with CoreLoaderDialog
-        /// subclasses. Returns null without an activity.
+        /// subclasses: an attribute that names another dialog class is passed over. Returns null
+        /// without an activity.
         /// </summary>
         public static CoreLoaderDialog GetLoader()
         {
@@ -639,7 +639,7 @@ namespace Zaldenia.Android.Base.Base
                 Assembly assembly = CurrentActivity.GetType().Assembly;
 
                 var attribute = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
-                if (attribute != default)
+                if (attribute is DialogTypeAttribute named && typeof(CoreLoaderDialog).IsAssignableFrom(named.DialogType))
                 {
                     var dialogTypeAttribute = (attribute as DialogTypeAttribute);
                     return Activator.CreateInstance(dialogTypeAttribute.DialogType, CurrentActivity) as CoreLoaderDialog;
