@@ -225,12 +225,14 @@ namespace Zaldenia.Android.Base.UI.Progress
 
         protected override void OnAttachedToWindow()
         {
+            base.OnAttachedToWindow();
             if (_autoStartAnimation)
                 StartAnimation();
         }
 
         protected override void OnDetachedFromWindow()
         {
+            base.OnDetachedFromWindow();
             StopAnimation();
         }
 

@@ -40,6 +40,7 @@ namespace Zaldenia.Android.Base.UI.ViewPager
 		public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
 		{
 			container.RemoveView((View)@object);
+			Views.Remove(position);
 		}
 	}
 }

@@ -29,6 +29,7 @@ namespace Zaldenia.Android.Base.UI.ViewPager
 			this.SetGravity(GravityFlags.Center);
 
 			var count = viewPager.Adapter.Count;
+			RemoveAllViews();
 			_dots = new List<View>();
 			for (int i = 0; i < count; i++)
 			{

@@ -16,6 +16,7 @@ namespace Zaldenia.Android.Base.UI.WebView
 	{
 		private global::Android.App.Activity _activity;
 		private string _jobName;
+		private bool _printed;
 
 		public PrintWebViewClient(global::Android.App.Activity activity, string jobName = "Document")
 		{
@@ -30,6 +31,9 @@ namespace Zaldenia.Android.Base.UI.WebView
 
 		public override void OnPageFinished(global::Android.Webkit.WebView view, string url)
 		{
+			if (_printed)
+				return;
+			_printed = true;
 			CreateWebPrintJob(view);
 		}
 

@@ -170,7 +170,7 @@ namespace Zaldenia.Android.Base.Utils
 			var packageManager = context.PackageManager;
 			if (!string.IsNullOrEmpty(address))
 			{
-				var intent = new Intent(Intent.ActionView, Uri.Parse("http://maps.google.co.in/maps?q=" + address));
+				var intent = new Intent(Intent.ActionView, Uri.Parse("http://maps.google.co.in/maps?q=" + System.Uri.EscapeDataString(address)));
 				if (intent.ResolveActivity(packageManager) != null)
 					context.StartActivity(intent);
 			}
@@ -199,6 +199,7 @@ namespace Zaldenia.Android.Base.Utils
 			catch
 			{
 				Log("Error create file: cannot create file");
+				return;
 			}
 
 			var intent = new Intent(MediaStore.ActionImageCapture);
@@ -208,8 +209,7 @@ namespace Zaldenia.Android.Base.Utils
 			{
 				intent.PutExtra("android.intent.extras.CAMERA_FACING", 1);
 				intent.PutExtra("android.intent.extras.LENS_FACING_FRONT", 1);
-				if (intent.GetBooleanExtra("android.intent.extra.USE_FRONT_CAMERA", false))
-					intent.PutExtra("android.intent.extra.USE_FRONT_CAMERA", true);
+				intent.PutExtra("android.intent.extra.USE_FRONT_CAMERA", true);
 			}
 			intent.AddFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.GrantWriteUriPermission);
 			(context as global::Android.App.Activity)?.StartActivityForResult(intent, 101);
@@ -289,6 +289,8 @@ namespace Zaldenia.Android.Base.Utils
 					var listCamera = packageManager.QueryIntentActivities(intentCapture, PackageInfoFlags.MatchDefaultOnly);
 					foreach (var res in listCamera)
 					{
+						if (ImageUtils.Photo == null)
+							break;
 						var intent = new Intent(intentCapture);
 						intent.SetComponent(
 							new ComponentName(res.ActivityInfo.ApplicationInfo.PackageName, res.ActivityInfo.Name));
@@ -409,7 +411,7 @@ namespace Zaldenia.Android.Base.Utils
 		{
 			var webView = new global::Android.Webkit.WebView(activity);
 			webView.SetWebViewClient(new Zaldenia.Android.Base.UI.WebView.PrintWebViewClient(activity));
-			var nl = System.Text.RegularExpressions.Regex.Replace(text, @"\r\n?|\n", "<br />");
+			var nl = System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlEncode(text), @"\r\n?|\n", "<br />");
 			var content = "<html><body>" + nl + "</body></html>";
 
 			webView.LoadDataWithBaseURL(null, content, "text/HTML", "UTF-8", null);
@@ -470,9 +472,10 @@ namespace Zaldenia.Android.Base.Utils
 				{
 					file.Delete();
 				}
-				var fs = new System.IO.FileStream(filePath, System.IO.FileMode.CreateNew);
-				await fs.WriteAsync(image, 0, image.Length);
-				fs.Close();
+				using (var fs = new System.IO.FileStream(filePath, System.IO.FileMode.CreateNew))
+				{
+					await fs.WriteAsync(image, 0, image.Length);
+				}
 				var photoURI = FileProvider.GetUriForFile(context, context.PackageName + ".fileprovider", file);
 				sendIntent.PutExtra(Intent.ExtraStream, photoURI);
 				sendIntent.SetType("image/*");
@@ -573,7 +576,7 @@ namespace Zaldenia.Android.Base.Utils
 		private static void Log(string message)
 		{
 			var st = new System.Diagnostics.StackTrace();
-			var frame = st.GetFrame(0);
+			var frame = st.GetFrame(1);
 			Core.Common.Debug.WriteLine(string.Format("[{0}][{1}] - {2}", typeof(InteractionUtils).FullName, frame.GetMethod(), message));
 		}
 	}
