@@ -57,7 +57,7 @@ namespace Zaldenia.Android.CoreElements.Elements
 
             _mLastClickTime = SystemClock.ElapsedRealtime();
 
-            if(this.Command?.CanExecute(null) ?? false)
+            if(this.Command?.CanExecute(this.Param) ?? false)
             {
                 this.Command?.Execute(this.Param);
             }

@@ -250,7 +250,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
 
         private void OnCheckBoxChecked(object sender, bool e)
         {
-            if ((bool)_sectionItem.Value != e)
+            if (((bool?)_sectionItem.Value ?? false) != e)
             {
                 _sectionItem.Value = e;
             }
@@ -258,7 +258,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
 
         private void OnRadioButtonChecked(object sender, bool e)
         {
-            if ((bool)_sectionItem.Value != e)
+            if (((bool?)_sectionItem.Value ?? false) != e)
             {
                 _sectionItem.Value = e;
             }
@@ -367,7 +367,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                     {
                         if (_view is CoreCheckBox checkBox)
                         {
-                            checkBox.SetChecked((bool)_sectionItem.Value, false);
+                            checkBox.SetChecked((bool?)_sectionItem.Value ?? false, false);
                         }
                     }
                     break;
@@ -376,7 +376,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                     {
                         if (_view is CoreSwitchItem switchItem)
                         {
-                            switchItem.SetChecked((bool)_sectionItem.Value, false);
+                            switchItem.SetChecked((bool?)_sectionItem.Value ?? false, false);
                         }
                     }
                     break;
@@ -385,7 +385,7 @@ namespace Zaldenia.Android.CoreElements.SectionItems
                     {
                         if (_view is CoreRadioButton radioButton)
                         {
-                            radioButton.SetChecked((bool)_sectionItem.Value, true);
+                            radioButton.SetChecked((bool?)_sectionItem.Value ?? false, true);
                         }
                     }
                     break;

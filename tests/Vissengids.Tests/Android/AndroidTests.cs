@@ -9,6 +9,12 @@ using Zaldenia.Android.Utils;
 using Zaldenia.Core;
 using Zaldenia.Core.Commands;
 using Zaldenia.Core.Controllers;
+using Android.Views;
+using Android.Widget;
+using Vissengids.Core.BL.Sections;
+using welmetro.vissengids.droid.UI.Elements;
+using Zaldenia.Android.CoreElements.Elements;
+using Zaldenia.Android.CoreElements.SectionItems;
 using Constants = Zaldenia.Android.Base.Constants;
 
 namespace Vissengids.Tests.Android
@@ -106,6 +112,30 @@ namespace Vissengids.Tests.Android
 
             session.Do(() => session.Navigation.GoBack(BackRequestType.Default));
             Assert.Null(Phone.Top);
+        }
+
+        [Fact]
+        public void CoreElementsTakeATapOnAnUnsetItemAndCheckACommandWithItsParameter()
+        {
+            using var session = new PhoneSession();
+            var ran = new List<object>();
+            session.Do(() =>
+            {
+                var button = new AppButton(Phone.Top);
+                button.SetCommand(new ZaldeniaCommand(p => p != null, p => ran.Add(p)), "baars");
+                button.PerformClick();
+
+                foreach (var (type, view) in new (SectionItemType, View)[] { (SectionItemType.Checkbox, new CoreCheckBox(Phone.Top)), (SectionItemType.Radio, new CoreRadioButton(Phone.Top)) })
+                {
+                    var group = new LinearLayout(Phone.Top);
+                    group.AddView(view);
+                    var item = new SectionItem { Type = type };
+                    new CoreSectionItem(group, item);
+                    view.PerformClick();
+                    Assert.Equal(true, item.Value);
+                }
+            });
+            Assert.Equal(new object[] { "baars" }, ran);
         }
     }
 }
