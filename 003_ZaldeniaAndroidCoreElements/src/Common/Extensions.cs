@@ -33,7 +33,7 @@ namespace Zaldenia.Android.CoreElements.Common
 
         public static IEnumerable<T> GetAllItems<T>(this IEnumerable<ISection> sections)
             where T : SectionItem
-            => sections?.SelectMany(i => i.Items).Cast<T>() ?? new List<T>();
+            => sections?.SelectMany(i => i.Items).OfType<T>() ?? new List<T>();
 
 
 

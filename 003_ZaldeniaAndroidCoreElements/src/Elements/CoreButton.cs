@@ -40,6 +40,8 @@ namespace Zaldenia.Android.CoreElements.Elements
         public void Dispose()
         {
             this.View.Click -= DoClick;
+            this.Command.CanExecuteChanged -= CommandCanExecuteChanged;
+            this.Command.PropertyChanged -= CommandPropertyChanged;
             this.Command = null;
             this.Param = null;
         }

@@ -69,8 +69,6 @@ namespace Zaldenia.Android.CoreElements.Elements
                 if (_editView != null)
                 {
                     _editView.Text = value;
-
-                    this.OnTextChanged?.Invoke(null, value);
                 }
             }
         }

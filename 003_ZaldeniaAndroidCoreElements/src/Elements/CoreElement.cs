@@ -32,12 +32,12 @@ namespace Zaldenia.Android.CoreElements.Elements
             CheckEnabled();
         }
 
-        private void CommandCanExecuteChanged(object sender, EventArgs e)
+        protected void CommandCanExecuteChanged(object sender, EventArgs e)
         {
             CheckEnabled();
         }
 
-        private void CommandPropertyChanged(object sender, PropertyChangedEventArgs e)
+        protected void CommandPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             OnPropertyChanged?.Invoke(null, e);
         }

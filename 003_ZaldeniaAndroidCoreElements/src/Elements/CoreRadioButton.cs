@@ -55,14 +55,14 @@ namespace Zaldenia.Android.CoreElements.Elements
 
             set
             {
+                _currentText = value;
+
                 if (TextView != null)
                 {
-                    _currentText = value;
                     TextView.Text = _currentText;
                 }
                 else if (RadioButton != null)
                 {
-                    _currentText = value;
                     RadioButton.Text = _currentText;
                 }
                 OnTitleChanged(null, value);
