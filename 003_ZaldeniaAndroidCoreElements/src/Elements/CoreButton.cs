@@ -40,6 +40,8 @@ namespace Zaldenia.Android.CoreElements.Elements
         public void Dispose()
         {
             this.View.Click -= DoClick;
+            this.Command.CanExecuteChanged -= CommandCanExecuteChanged;
+            this.Command.PropertyChanged -= CommandPropertyChanged;
             this.Command = null;
             this.Param = null;
         }
@@ -57,7 +59,7 @@ namespace Zaldenia.Android.CoreElements.Elements
 
             _mLastClickTime = SystemClock.ElapsedRealtime();
 
-            if(this.Command?.CanExecute(null) ?? false)
+            if(this.Command?.CanExecute(this.Param) ?? false)
             {
                 this.Command?.Execute(this.Param);
             }
