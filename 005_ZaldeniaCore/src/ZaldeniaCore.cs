@@ -40,7 +40,7 @@ namespace Zaldenia.Core
         {
             try
             {
-                var displayPage = coreAssembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(BaseAccountController<>)));
+                var displayPage = coreAssembly.DefinedTypes.FirstOrDefault(i => i.IsGenericTypeDefinition && i.BaseType?.IsGenericType == true && i.BaseType.GetGenericTypeDefinition() == typeof(BaseAccountController<>));
 
                 if (displayPage == null) return;
 
@@ -119,7 +119,7 @@ namespace Zaldenia.Core
                 var notificationController =
                     coreAssembly.DefinedTypes.Where(i => i.IsSubclassOf(typeof(BaseController)))
                         .ToArray()
-                        .FirstOrDefault(i => i.BaseType.GetGenericTypeDefinition() == typeof(BaseNotificationController<>));
+                        .FirstOrDefault(i => i.BaseType.IsGenericType && i.BaseType.GetGenericTypeDefinition() == typeof(BaseNotificationController<>));
 
                 if (notificationController == null) return;
 
@@ -127,7 +127,10 @@ namespace Zaldenia.Core
 
                 constructor?.Invoke(new object[0]);
             }
-            catch (Exception) { }
+            catch (Exception e)
+            {
+                ZaldeniaCore.Log(string.Format("[{0}] -> Could not load notificationController {1}", nameof(ZaldeniaCore), e));
+            }
         }
 
         async Task<bool> IModule.TryLoad(Assembly coreAssembly)

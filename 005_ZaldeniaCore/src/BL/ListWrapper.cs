@@ -1,8 +1,8 @@
 /*
  * Groups typed list items under a title and exposes them both typed and, through the explicit
  * interface, as plain IListItem. The interface getter and setter each build a new collection, so
- * adding to the returned collection leaves ListItems unchanged. The setter throws an invalid cast
- * when an item is not a T.
+ * adding to the returned collection leaves ListItems unchanged; the getter gives an empty collection
+ * while ListItems is null. The setter throws an invalid cast when an item is not a T.
  */
 using System.Collections.ObjectModel;
 using Zaldenia.Core.BL.Contracts;
@@ -25,7 +25,7 @@ namespace Zaldenia.Core.BL
 
 	    ObservableCollection<IListItem> IListWrapper.ListItems
 	    {
-		    get { return new ObservableCollection<IListItem>(ListItems.Cast<IListItem>()); }
+		    get { return new ObservableCollection<IListItem>(ListItems?.Cast<IListItem>() ?? Enumerable.Empty<IListItem>()); }
 		    set { ListItems = new ObservableCollection<T>(value.Cast<T>()); }
 	    }
     }

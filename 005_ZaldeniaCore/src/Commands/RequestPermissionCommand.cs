@@ -42,14 +42,14 @@ namespace Zaldenia.Core.Commands
             Types = types;
             _Execute = param =>
             {
-                // PermissionEventArgs is replaced on every run, and the closure reads the property
-                // when it is called. A callback that arrives after a newer execution therefore
-                // receives the newer args.
-                PermissionEventArgs = new RequestPermissionEventArgs
+                // PermissionEventArgs is replaced on every run; the closure keeps this run's args,
+                // so a callback that arrives after a newer execution still receives its own.
+                RequestPermissionEventArgs eventArgs = null;
+                PermissionEventArgs = eventArgs = new RequestPermissionEventArgs
                 {
                     LocationType = locationType,
                     PermissionTypes = Types,
-                    Callback = pTypes => OnCallback(pTypes, param, PermissionEventArgs)
+                    Callback = pTypes => OnCallback(pTypes, param, eventArgs)
                 };
                 // Execution does not wait for a result here; the outcome reaches the command only
                 // through Callback.

@@ -318,17 +318,15 @@ namespace Zaldenia.Core.Common
         /// <returns>Cleaned string.</returns>
         public static string CleanTags(string text)
         {
-            // The greedy .* removes everything from the first [# to the last #] on each line, so
-            // "a [#x#] b [#y#] c" becomes "a  c".
-            return new Regex("\\[\\#.*\\#\\]", RegexOptions.Multiline).Replace(text, string.Empty);
+            // The lazy .*? removes each tag on its own, so "a [#x#] b [#y#] c" becomes "a  b  c".
+            return new Regex("\\[\\#.*?\\#\\]", RegexOptions.Multiline).Replace(text, string.Empty);
         }
 
         public static bool CheckForHtml(string text)
         {
-            // Looks for a '<' followed by optional whitespace and word, slash or bracket
-            // characters. Every part after the '<' may match empty, so any '<' in the text yields
-            // true.
-            return Regex.IsMatch(text, "<(\\s*[(\\/?)\\w+]*)");
+            // Looks for a '<' followed by optional whitespace, an optional slash and a letter, as
+            // a tag starts; a '<' before a space or a digit does not count.
+            return Regex.IsMatch(text, "<\\s*\\/?[a-zA-Z]");
         }
 
 	    /// <summary>
@@ -373,12 +371,12 @@ namespace Zaldenia.Core.Common
 		/// <returns>byte[] data of the image</returns>
 		public static async System.Threading.Tasks.Task<byte[]> DownloadImage(Uri ImageUri)
 		{
-            // A new HttpClient is created and disposed for each call. The response stream is
-            // copied synchronously into memory, so the whole image is held as one array.
-            // Non-success responses surface as exceptions from GetStreamAsync.
+            // A new HttpClient is created and disposed for each call, and the response stream with
+            // it. The response stream is copied synchronously into memory, so the whole image is
+            // held as one array. Non-success responses surface as exceptions from GetStreamAsync.
             using (var client = new System.Net.Http.HttpClient())
+            using (var resultStream = await client.GetStreamAsync(ImageUri))
             {
-                var resultStream = await client.GetStreamAsync(ImageUri);
                 using (var memStream = new System.IO.MemoryStream())
                 {
                     resultStream.CopyTo(memStream);

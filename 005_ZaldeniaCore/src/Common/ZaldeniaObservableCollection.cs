@@ -1,7 +1,8 @@
 /*
  * Extends ObservableCollection with bulk add, remove and replace. These write to the underlying
  * Items list directly and then raise one Count, one indexer and one collection event, instead of
- * one set per item. Extensions.AddRange routes to this type when the target collection is one.
+ * one set per item; Reset raises a Reset before its Add. Extensions.AddRange routes to this type
+ * when the target collection is one.
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -46,26 +47,30 @@ namespace Zaldenia.Core.Common
 		public void RemoveRange(IEnumerable<T> range)
 		{
 			var enumerable = range.ToList();
+			var removed = new List<T>();
 			foreach (var item in enumerable)
 			{
 				// Items.Remove drops only the first equal occurrence and ignores items that are
-				// not present, yet the Remove event still lists every requested item, with no
+				// not present, so the Remove event lists only the items it removed, with no
 				// index.
-				Items.Remove(item);
+				if (Items.Remove(item))
+				{
+					removed.Add(item);
+				}
 			}
 
 			OnPropertyChanged(new PropertyChangedEventArgs("Count"));
 			OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, enumerable));
+			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, removed));
 		}
 
 		/// <summary>
-		/// Clearing Items raises no event of its own, so subscribers receive only the Add
-		/// notification from AddRange and never a Reset.
+		/// Clear raises a Reset, so subscribers drop the old items before the Add notification
+		/// from AddRange.
 		/// </summary>
 		public void Reset(IEnumerable<T> range)
 		{
-			this.Items.Clear();
+			this.Clear();
 			AddRange(range);
 		}
 

@@ -61,8 +61,9 @@ namespace Zaldenia.Core.Controllers
 
                 ZaldeniaCore.Log("[BaseAccountController] Logged in as " + _CurrentAccount?.DisplayName);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                ZaldeniaCore.Log("[BaseAccountController][GetCurrentAccount] -> Could not fetch account " + e);
             }
         }
 
@@ -90,7 +91,7 @@ namespace Zaldenia.Core.Controllers
 
         public async Task Save(Account CurrentAccount)
         {
-            if (CurrentAccount == null || !IsLoggedIn)
+            if (CurrentAccount == null)
             {
                 ZaldeniaCore.Log("[BaseAccountController] Could not save Account, -> Null");
                 return;

@@ -94,7 +94,7 @@ namespace Zaldenia.Core.Controllers
 
         public virtual void UnregisterLocalNotification(IRegisterNotification notification)
         {
-            var deletable = GetNotifications().Where(i => i.Id?.ToLower() == notification.Id?.ToLower());
+            var deletable = CastMethodInfo?.Invoke(null, new object[] { GetNotifications().Where(i => i.Id?.ToLower() == notification.Id?.ToLower()) });
 
             DeleteItemsMethodInfo?.Invoke(Cache, new object[] { deletable });
             RaiseOnUnregisterLocalNotification(notification);

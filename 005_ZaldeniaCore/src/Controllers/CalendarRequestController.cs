@@ -45,9 +45,9 @@ namespace Zaldenia.Core.Controllers
             if(Cache == null)
                 throw new InvalidOperationException("CalendarRequestController needs a database to be initialized");
 
-            Initialized = true;
-
             CalendarItems = (GetItemsMethodInfo?.Invoke(Cache, new object[] { }) as System.Collections.IEnumerable)?.Cast<ICalendarRequest>().ToList() ?? new List<ICalendarRequest>();
+
+            Initialized = true;
 
             DoInit();
         }

@@ -70,12 +70,13 @@ namespace Zaldenia.Core.Controllers
         }
 
 		public virtual void DoLocationUpdate(Location gpsLocation){
-			if (Started) {
+			var viewModel = CurrentViewModel;
+			if (Started && viewModel != null) {
 				LastLocation = gpsLocation;
-				CurrentViewModel.UpdateLocation (gpsLocation);
+				viewModel.UpdateLocation (gpsLocation);
 
 				if (State == GpsType.Once) {
-					Stop (CurrentViewModel);
+					Stop (viewModel);
 				}
 			} else {
 				throw new InvalidOperationException ("Not started...");

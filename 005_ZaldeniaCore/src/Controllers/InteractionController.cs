@@ -296,13 +296,13 @@ namespace Zaldenia.Core.Controllers
             InvokeInteractionRequest(sender, new AuthenticateWithBiometricsEventArgs
             {
                 BiometricType = type,
-                Callback = (success) => { hasReceivedCallback = true; result = success; },
-                Cancel = () => { hasReceivedCallback = true; result = false; }
+                Callback = (success) => { result = success; Volatile.Write(ref hasReceivedCallback, true); },
+                Cancel = () => { result = false; Volatile.Write(ref hasReceivedCallback, true); }
             });
 
             var timeoutTask = Task.Delay(timeout);
 
-            while (!hasReceivedCallback)
+            while (!Volatile.Read(ref hasReceivedCallback))
             {
                 if (timeoutTask.IsCompleted)
                 {

@@ -33,6 +33,7 @@ namespace Zaldenia.Core.Controllers
         public NavigationWrapper(object Parameter, NavigationSourceType SourceType)
         {
             _parameter = Parameter;
+            this.SourceType = SourceType;
             ViewModel = ViewModelFactory.Instance.Spawn<T>(Parameter, SourceType);
         }
 

@@ -114,17 +114,22 @@ namespace Zaldenia.Core.Controllers
 				}
 			}
 
-			if (ExportMissingTranslations && MissingTranslations.All(q=> q.Key != key))
+			lock (MissingTranslations)
 			{
-				var prop = typeof(T).GetTypeInfo().GetAllProperties().FirstOrDefault(i => i.Name == "Key");
-				var newTrans = new T();
-				prop.SetValue(newTrans, key);
+				if (ExportMissingTranslations && MissingTranslations.All(q=> q.Key != key))
+				{
+					var prop = typeof(T).GetTypeInfo().GetAllProperties().FirstOrDefault(i => i.Name == "Key");
+					var newTrans = new T();
+					prop.SetValue(newTrans, key);
 
-				MissingTranslations.Add(newTrans);
+					MissingTranslations.Add(newTrans);
 
-				Task.Run(async () => {
-					await DoExportMissingTranslations(MissingTranslations.ToArray());
-				});
+					// The copy is taken under the lock, before another caller can add to the list.
+					var missing = MissingTranslations.ToArray();
+					Task.Run(async () => {
+						await DoExportMissingTranslations(missing);
+					});
+				}
 			}
 
 			OnUnknownTranslateFound?.Invoke(this, key);
@@ -190,6 +195,7 @@ namespace Zaldenia.Core.Controllers
 				if (clearOldItems)
 				{
 					Database?.ClearTable<T>();
+					Init();
 				}
 
 				if (Translations == null)

@@ -45,8 +45,12 @@ namespace Zaldenia.Core.FormBuilder
             set
             {
                 // The default raises no PropertyChanged itself. A default that notifies is
-                // subscribed, so edits inside that object count as edits to this field. Dispose
-                // removes the handler again.
+                // subscribed, so edits inside that object count as edits to this field. A new
+                // default and Dispose remove the handler from the old one again.
+                if (_DefaultValue is INotifyPropertyChanged)
+                {
+                    (_DefaultValue as INotifyPropertyChanged).PropertyChanged -= DynamicObject_PropertyChanged;
+                }
                 _DefaultValue = value;
                 if (value is INotifyPropertyChanged)
                 {

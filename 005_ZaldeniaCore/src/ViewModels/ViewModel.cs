@@ -243,9 +243,16 @@ namespace Zaldenia.Core.ViewModels
             {
                 if (await _loadGate.WaitAsync(TimeSpan.FromMilliseconds(250)))
                 {
-                    await Load();
-                    // Released only after Load finishes, so the next ReloadViewModel can enter.
-                    _loadGate.Release();
+                    try
+                    {
+                        await Load();
+                    }
+                    finally
+                    {
+                        // Released only after Load finishes or fails, so the next ReloadViewModel can
+                        // enter.
+                        _loadGate.Release();
+                    }
                 }
                 return true;
             });

@@ -1,10 +1,16 @@
+using System.Collections.Specialized;
 using System.Reflection;
+using SQLite;
 using Xunit;
 using Zaldenia.Core;
 using Zaldenia.Core.Attributes;
+using Zaldenia.Core.BL;
 using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.Commands;
+using Zaldenia.Core.Common;
 using Zaldenia.Core.Controllers;
+using Zaldenia.Core.DL;
+using Zaldenia.Core.Notification;
 using Zaldenia.Core.ViewModels;
 
 namespace Vissengids.Tests.Framework
@@ -13,13 +19,17 @@ namespace Vissengids.Tests.Framework
 
     public class TestText : IEntity, ITranslation
     {
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
         public string Key { get; set; }
         public string Value { get; set; }
         public string LanguageCode { get; set; }
     }
 
-    public class TestAccount : IAccount
+    public class TestAccount : IEntity, IAccount
     {
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
         public string DisplayName => "test";
         public bool NotificationsEnabled { get; set; }
         public string LanguageCode { get; set; }
@@ -32,6 +42,20 @@ namespace Vissengids.Tests.Framework
         public IAccount CurrentAccount { get; set; }
         public bool IsLoggedIn => true;
         public Task Save() => Task.CompletedTask;
+    }
+
+    public class AppAccountController<T> : BaseAccountController<T> where T : class, IEntity, IAccount, new() { }
+
+    public class SettingsController : BaseController { }
+
+    public class LocalNotificationController : BaseNotificationController<LocalNotificationController>
+    {
+        public override string SharedAccessKey => null;
+        public override string HubName => null;
+        protected override void DoInit() { }
+        public override Task ProcessNotification(INotification Notification) => Task.CompletedTask;
+        public override Task ProcessNotificationWithDialog(INotification Notification) => Task.CompletedTask;
+        public override string[] GetTags() => new string[0];
     }
 
     public abstract class PoliteViewModel : ViewModel
@@ -153,6 +177,55 @@ namespace Vissengids.Tests.Framework
             Assert.Equal(1, CountingModule.Unloads);
             Assert.Equal(2, CountingModule.Loads);
             await Modules.Unload(typeof(CountingModule));
+        }
+
+        [Fact]
+        public async Task CoreModuleCreatesTheAssemblysControllersOnTheDatabase()
+        {
+            var statics = (BaseAccountControllerHolder.Instance, BaseNavigationController.Instance, BaseNotificationControllerHolder.Instance, TranslationControllerWrapper.Instance);
+            var translations = ZaldeniaCore.Translations;
+            await Modules.Unload(typeof(Database));
+            await Modules.Load(typeof(FrameworkTests).Assembly, typeof(Database));
+            try
+            {
+                Database.ClearTable<TestAccount>();
+                await ((IModule)new ZaldeniaCore()).TryLoad(typeof(FrameworkTests).Assembly);
+
+                var accounts = Assert.IsType<AppAccountController<TestAccount>>(BaseAccountControllerHolder.Instance);
+                await accounts.Save(new TestAccount { LanguageCode = "nl" });
+                Assert.Equal("nl", Database.GetItems<TestAccount>().Single().LanguageCode);
+
+                var notifications = Assert.IsType<LocalNotificationController>(BaseNotificationControllerHolder.Instance);
+                notifications.RegisterLocalNotification(new RegisterNotification { Id = "a" });
+                notifications.UnregisterLocalNotification(new RegisterNotification { Id = "a" });
+                Assert.Empty(notifications.GetNotifications());
+
+                var texts = TranslationController<TestText>.Instance;
+                await texts.LoadLocalTranslationsOnly(new[] { new TestText { Key = "Old", Value = "Oud", LanguageCode = "nl" } });
+                await texts.LoadLocalTranslations(new[] { new TestText { Key = "New", Value = "Nieuw", LanguageCode = "nl" } }, true);
+                Assert.Equal("Nieuw", texts.Translate("New", "nl"));
+                Assert.Single(Database.GetItems<TestText>());
+            }
+            finally
+            {
+                await Modules.Unload(typeof(Database));
+                (BaseAccountControllerHolder.Instance, BaseNavigationController.Instance, BaseNotificationControllerHolder.Instance, TranslationControllerWrapper.Instance) = statics;
+                typeof(ZaldeniaCore).GetProperty(nameof(ZaldeniaCore.Translations)).SetValue(null, translations);
+            }
+        }
+
+        [Fact]
+        public void CollectionsAndTextHelpersKeepTheirContent()
+        {
+            Assert.Empty(((IListWrapper)new ListWrapper<BaseListItem>()).ListItems);
+
+            var collection = new ZaldeniaObservableCollection<int>(new[] { 1, 2 });
+            var seen = collection.ToList();
+            collection.CollectionChanged += (s, e) => seen = e.Action == NotifyCollectionChangedAction.Reset ? new List<int>() : seen.Concat(e.NewItems.Cast<int>()).ToList();
+            collection.Reset(new[] { 3 });
+            Assert.Equal(collection, seen);
+
+            Assert.Equal("a  b  c", Utils.CleanTags("a [#x#] b [#y#] c"));
         }
 
         [Fact]
