@@ -71,6 +71,13 @@ namespace Vissengids.Tests.Core
             Assert.Same(snoek, legislation.CurrentItem);
             Assert.Equal("VISSERIJWET", legislation.T_FisheryTitle);
             Assert.Contains("Visserijwet", legislation.FisheryHtml);
+
+            // Previous and next go through the guide's fish from A to Z.
+            detail.C_Prev.Execute();
+            var schol = await CoreApp.Next<FishDetail>();
+            Assert.Equal("SCHOL", schol.Title);
+            schol.C_Next.Execute();
+            Assert.Equal("SNOEK", (await CoreApp.Next<FishDetail>()).Title);
         }
 
         [Fact]

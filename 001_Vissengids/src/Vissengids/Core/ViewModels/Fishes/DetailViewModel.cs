@@ -111,8 +111,11 @@ namespace Vissengids.Core.ViewModels.Fishes
                 InteractionController.OpenUrl(this, CurrentItem.RecordUrl, true);
             });
 
-            C_Prev = new NavigateCommand(this, ViewType.FishDetail, CurrentItem, NavigationSourceType.Default);
-            C_Next = new NavigateCommand(this, ViewType.FishDetail, CurrentItem, NavigationSourceType.Default);
+            // The guide's fish from A to Z; at either end the command stays on the current fish.
+            var fishes = Cache.GetItems<Fish>().Where(fish => fish.Name != null && fish.Active && fish.Vissengids).OrderBy(fish => fish.Name).ToList();
+            var index = fishes.FindIndex(fish => fish.Id == CurrentItem.Id);
+            C_Prev = new NavigateCommand(this, ViewType.FishDetail, (index < 0 ? null : fishes.ElementAtOrDefault(index - 1)) ?? CurrentItem, NavigationSourceType.Default);
+            C_Next = new NavigateCommand(this, ViewType.FishDetail, (index < 0 ? null : fishes.ElementAtOrDefault(index + 1)) ?? CurrentItem, NavigationSourceType.Default);
         }
 
         private void DoOpenLegislation(object obj)
