@@ -30,9 +30,9 @@ namespace Vissengids.Tests.App
             AccountController.Instance.CurrentAccount.Save();
         }
 
-        static void Scan(AppSession app, byte[] photo)
+        static void Scan(AppSession app, byte[] photo, string source = "Galerij")
         {
-            app.Tap("Galerij");
+            app.Tap(source);
             app.Do("pick " + PhotoFile(photo));
             app.Tap("Scan vis");
         }
@@ -89,8 +89,13 @@ namespace Vissengids.Tests.App
                 Assert.Contains("web: Tips", app.Screen);
 
                 app.Tap("Nieuwe scan");
-                Scan(app, CoreApp.Photo(confident: true, skip: 3));
+                var photo = CoreApp.Photo(confident: true, skip: 3);
+                Scan(app, photo, "Camera");
+                app.Do("deny");
                 Assert.Matches(@"\| \d+% \|", app.Screen);
+                // The camera's photo is kept whole in the phone's pictures.
+                var pictures = Path.Combine(global::Android.OS.Environment.GetExternalStoragePublicDirectory(global::Android.OS.Environment.DirectoryPictures).Path, "Vissengids");
+                Assert.Contains(Directory.GetFiles(pictures), i => File.ReadAllBytes(i).SequenceEqual(photo));
 
                 app.Tap("Meld het");
                 Assert.Contains("Bedankt voor je melding.", app.Screen);
@@ -134,7 +139,8 @@ namespace Vissengids.Tests.App
         [Fact]
         public void SharedPhotoIsScannedWithThePlaceItWasTakenAt()
         {
-            using var app = new AppSession(share: PhotoFile(Convert.FromHexString(PlacePhoto)));
+            var photo = PhotoFile(Convert.FromHexString(PlacePhoto));
+            using var app = new AppSession(share: photo);
 
             Assert.StartsWith("screen: CropperActivity", app.Screen);
             app.Tap("Scan vis");
@@ -142,6 +148,8 @@ namespace Vissengids.Tests.App
             var scan = ((ResultActivity)Phone.Top).ViewModel.CurrentItem;
             Assert.Equal(52.1, scan.Lat, 3);
             Assert.Equal(4.3, scan.Lng, 3);
+            // The app let go of the shared photo.
+            File.Open(photo, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
     }
 }

@@ -44,9 +44,10 @@ namespace welmetro.vissengids.droid.Helpers
                         {
                             byte[] fileBytes = stream.ToArray();
 
-                            var outStream = new FileOutputStream(newFile);
-
-                            await outStream.WriteAsync(fileBytes);
+                            using (var outStream = new FileOutputStream(newFile))
+                            {
+                                await outStream.WriteAsync(fileBytes);
+                            }
 
                             var finalMediaScanIntent = new Intent(Intent.ActionMediaScannerScanFile);
                             finalMediaScanIntent.SetData(Android.Net.Uri.FromFile(newFile));

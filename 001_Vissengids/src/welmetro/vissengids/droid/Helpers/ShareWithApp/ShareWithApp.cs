@@ -22,7 +22,11 @@ namespace welmetro.vissengids.droid.Helpers.ShareWithApp
 
                 file = new Java.IO.File(activity.CacheDir, $"Vissengids_TempImageName.{extension}");
 
-                var bytes = ReadFully(activity.ContentResolver.OpenInputStream(uri));
+                byte[] bytes;
+                using (var input = activity.ContentResolver.OpenInputStream(uri))
+                {
+                    bytes = ReadFully(input);
+                }
                 using (var os = new FileOutputStream(file))
                 {
                     os.Write(bytes);
