@@ -210,7 +210,7 @@ namespace welmetro.vissengids.droid.UI.Elements
                 }
                 else if (imageWidth > imageViewWidth)
                 {
-                    scale = (float)_image.Drawable.IntrinsicWidth / (float)(_image.Width);
+                    scale = (float)_image.Width / (float)_image.Drawable.IntrinsicWidth;
                 }
 
                 float thumb1Width               = imageWidth * scale;

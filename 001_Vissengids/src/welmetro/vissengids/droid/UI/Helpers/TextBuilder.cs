@@ -29,7 +29,7 @@ namespace welmetro.vissengids.droid.UI.Helpers
 
         public void AddText(string text)
         {
-            Add(text, null, defaultColor, false, null);
+            Add(text, defaultTypeface, defaultColor, false, null);
         }
         
         public void AddText(string text, Typeface typeface)

@@ -98,6 +98,7 @@ namespace welmetro.vissengids.droid.UI.ViewHolders
             {
                 _header.Text = (data as string).ToUpper();
                 _header.Visibility = ViewStates.Visible;
+                _holder.Visibility = ViewStates.Gone;
             }
             else if (data is Vissengids.Core.BL.Fish)
             {
@@ -107,6 +108,7 @@ namespace welmetro.vissengids.droid.UI.ViewHolders
                 _subTitle.Text = item.DisplaySubTitle.ToUpper();
 
                 _holder.Visibility = ViewStates.Visible;
+                _header.Visibility = ViewStates.Gone;
             }
         }
     }
