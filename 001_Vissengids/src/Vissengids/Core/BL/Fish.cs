@@ -84,7 +84,7 @@ namespace Vissengids.Core.BL
         {
             get
             {
-                if (Image5 != null)
+                if (!String.IsNullOrWhiteSpace(Image5))
                     return Image5;
                 return Image6;
             }

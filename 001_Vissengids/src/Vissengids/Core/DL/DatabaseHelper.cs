@@ -47,7 +47,10 @@ namespace Vissengids.Core.DL
 
                 await Modules.Unload(typeof(Database));
 
-                await CreateInitialDatabase(true);
+                // When the new database could not be written, the version stays unmarked and the next start tries again.
+                if (!await CreateInitialDatabase(true)) {
+                    return;
+                }
 
                 await Modules.Load(typeof(DatabaseHelper).Assembly, typeof(Database));
 
@@ -71,7 +74,7 @@ namespace Vissengids.Core.DL
             }
         }
 
-        public static async Task CreateInitialDatabase(bool force = false)
+        public static async Task<bool> CreateInitialDatabase(bool force = false)
         {
             try {
                 var path = DatabasePlatform.GetPath(typeof(DatabaseHelper).Assembly);
@@ -93,10 +96,12 @@ namespace Vissengids.Core.DL
 
                     Debug.WriteLine($"[{nameof(DatabaseHelper)}][{nameof(CreateInitialDatabase)}] - Wrote new database to path.");
                 }
+                return true;
             }
             catch (Exception)
             {
                 Debug.WriteLine($"[{nameof(DatabaseHelper)}][{nameof(CreateInitialDatabase)}] - Could not write new database to path.");
+                return false;
             }
         }
     }

@@ -152,9 +152,9 @@ namespace Vissengids.Core.SAL
             try
             {
 
-                var ctk = new CancellationTokenSource();
+                using var ctk = new CancellationTokenSource();
                 ctk.CancelAfter(15000);
-                var response = await Client.GetAsync($"{Constants.ApiUrl}{endpoint}",ctk.Token);
+                using var response = await Client.GetAsync($"{Constants.ApiUrl}{endpoint}",ctk.Token);
 
                 if (response.IsSuccessStatusCode)
                 {

@@ -22,6 +22,7 @@ namespace Vissengids.Core.ViewModels
                 _items = value;
                 NotifyPropertyChanged("Items");
                 NotifyPropertyChanged("ListItems");
+                NotifyPropertyChanged(nameof(HasItems));
             }
         }
 

@@ -56,7 +56,7 @@ namespace Vissengids.Core.BL.Helpers
                 Crashes.TrackError(exception, new Dictionary<string, string>() {{"property_name", reader.Path}});
             }
 
-            return null;
+            return objectType.IsValueType ? Activator.CreateInstance(objectType) : null;
         }
 
         public override bool CanConvert(Type objectType)
