@@ -141,8 +141,8 @@ namespace Vissengids.Tests.Android
             Phone.Stop();
             BaseApplication.CurrentActivity = null;
             _saved.ForEach(s => s.Field.SetValue(s.Target, s.Value));
-            // A navigation controller that the app made for the first time stays: the app makes it once.
-            BaseNavigationController.Instance = _navigation ?? BaseNavigationController.Instance;
+            // The app's navigation controller stays once made (the app makes it once); one a test made goes.
+            BaseNavigationController.Instance = BaseNavigationController.Instance as Vissengids.Core.Controllers.NavigationController ?? _navigation;
         }
     }
 
