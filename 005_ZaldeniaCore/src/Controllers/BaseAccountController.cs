@@ -69,7 +69,7 @@ namespace Zaldenia.Core.Controllers
 
         protected void InvokeChangedEvent()
         {
-            OnAccountChanged?.Invoke(this, new AccountChangdEventArgs());
+            OnAccountChanged?.Invoke(this, new AccountChangedEventArgs());
         }
 
         public virtual async Task<bool> Register(Account CurrentAccount)
@@ -81,7 +81,7 @@ namespace Zaldenia.Core.Controllers
         {
             CurrentAccount = null;
             Database?.ClearTable<Account>();
-            OnAccountChanged?.Invoke(this, new AccountChangdEventArgs());
+            OnAccountChanged?.Invoke(this, new AccountChangedEventArgs());
         }
 
         public virtual async Task Save()
@@ -100,9 +100,9 @@ namespace Zaldenia.Core.Controllers
             this.CurrentAccount = CurrentAccount;
 
             Database?.SaveItem(CurrentAccount);
-            OnAccountChanged?.Invoke(this, new AccountChangdEventArgs());
+            OnAccountChanged?.Invoke(this, new AccountChangedEventArgs());
         }
     }
 
-    public class AccountChangdEventArgs : EventArgs { }
+    public class AccountChangedEventArgs : EventArgs { }
 }

@@ -66,7 +66,7 @@ namespace Zaldenia.Core.Controllers
 
         public virtual bool HasCalendarRequest(string UniqueIdentifier)
         {
-            return CalendarItems.Count(c=>c.CalendarItemUniqueIndentifier == UniqueIdentifier || c.PlatformUniqueIdentifier == UniqueIdentifier) > 0;
+            return CalendarItems.Count(c=>c.CalendarItemUniqueIdentifier == UniqueIdentifier || c.PlatformUniqueIdentifier == UniqueIdentifier) > 0;
         }
 
 
@@ -76,9 +76,9 @@ namespace Zaldenia.Core.Controllers
 
             var modificationType = ModificationType.New;
 
-            if(CalendarItems.Count(c=>c.CalendarItemUniqueIndentifier == cRequest.CalendarItemUniqueIndentifier) > 0)
+            if(CalendarItems.Count(c=>c.CalendarItemUniqueIdentifier == cRequest.CalendarItemUniqueIdentifier) > 0)
             {
-                var current = CalendarItems.FirstOrDefault(c => c.CalendarItemUniqueIndentifier == cRequest.CalendarItemUniqueIndentifier);
+                var current = CalendarItems.FirstOrDefault(c => c.CalendarItemUniqueIdentifier == cRequest.CalendarItemUniqueIdentifier);
 
                 modificationType = ModificationType.Edit;
                 cRequest.PlatformUniqueIdentifier = current.PlatformUniqueIdentifier;
@@ -98,7 +98,7 @@ namespace Zaldenia.Core.Controllers
         {
             CheckInitialization();
 
-            ICalendarRequest current = CalendarItems.FirstOrDefault(c => c.CalendarItemUniqueIndentifier == cRequest.CalendarItemUniqueIndentifier);
+            ICalendarRequest current = CalendarItems.FirstOrDefault(c => c.CalendarItemUniqueIdentifier == cRequest.CalendarItemUniqueIdentifier);
 
             if (current == null)
                 throw new InvalidOperationException("Unknown calendar request");

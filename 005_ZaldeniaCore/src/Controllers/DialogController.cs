@@ -6,7 +6,7 @@ namespace Zaldenia.Core.Controllers
 {
     public static class DialogController
     {
-        public static event DialogRequestventHandler OnDialogRequest;
+        public static event DialogRequestEventHandler OnDialogRequest;
 
         /// <summary>
         /// Raises a dialog. Returns false on error

@@ -8,5 +8,5 @@ namespace Zaldenia.Core.Controllers
         Custom
     }
 
-    public delegate void DialogRequestventHandler(object sender, DialogRequestEventArgs e);
+    public delegate void DialogRequestEventHandler(object sender, DialogRequestEventArgs e);
 }

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace Zaldenia.Core.Controllers
 {
-    public delegate void AccountChangedEventHandler(object sender, AccountChangdEventArgs e);
+    public delegate void AccountChangedEventHandler(object sender, AccountChangedEventArgs e);
 
     public interface IAccount
     {

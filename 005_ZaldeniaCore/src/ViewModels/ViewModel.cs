@@ -31,7 +31,7 @@ namespace Zaldenia.Core.ViewModels
         string _Title;
 
         /// <summary>
-        /// Last value given to InternalSetParamater; GenerateNeedsDisplayKey reads it to build the
+        /// Last value given to InternalSetParameter; GenerateNeedsDisplayKey reads it to build the
         /// logged key.
         /// </summary>
         internal Object Parameter;
@@ -55,7 +55,7 @@ namespace Zaldenia.Core.ViewModels
             // body assigns.
             Translate();
 
-            // Models start cacheable; InternalSetParamater clears this when given a non-null
+            // Models start cacheable; InternalSetParameter clears this when given a non-null
             // parameter.
             IsCacheable = true;
         }
@@ -212,7 +212,7 @@ namespace Zaldenia.Core.ViewModels
         {
         }
 
-        internal void InternalSetParamater(object Parameter)
+        internal void InternalSetParameter(object Parameter)
         {
             // Any non-null parameter makes the instance uncacheable; a null parameter leaves
             // IsCacheable as it was.

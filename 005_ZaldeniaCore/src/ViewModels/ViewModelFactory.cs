@@ -37,7 +37,7 @@ namespace Zaldenia.Core.ViewModels
 
                 result.NavigationSourceType = sourceType;
 
-                result.InternalSetParamater(parameter);
+                result.InternalSetParameter(parameter);
 
                 result.CreateCommands();
 

@@ -232,7 +232,7 @@ namespace Vissengids.Tests.Framework
         public void DialogRequestCarriesItsCommands()
         {
             DialogRequestEventArgs raised = null;
-            DialogRequestventHandler handler = (sender, e) => raised = e;
+            DialogRequestEventHandler handler = (sender, e) => raised = e;
             DialogController.OnDialogRequest += handler;
             try
             {

@@ -2,7 +2,7 @@ namespace Zaldenia.Core.BL.Contracts
 {
     public interface ICalendarRequest
     {
-        string CalendarItemUniqueIndentifier { get; }
+        string CalendarItemUniqueIdentifier { get; }
         string PlatformUniqueIdentifier { get; set; }
         void Save();
     }
