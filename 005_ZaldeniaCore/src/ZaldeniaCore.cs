@@ -40,13 +40,13 @@ namespace Zaldenia.Core
         {
             try
             {
-                var displayPage = coreAssembly.DefinedTypes.FirstOrDefault(i => i.IsGenericTypeDefinition && i.BaseType?.IsGenericType == true && i.BaseType.GetGenericTypeDefinition() == typeof(BaseAccountController<>));
+                var accountControllerType = coreAssembly.DefinedTypes.FirstOrDefault(i => i.IsGenericTypeDefinition && i.BaseType?.IsGenericType == true && i.BaseType.GetGenericTypeDefinition() == typeof(BaseAccountController<>));
 
-                if (displayPage == null) return;
+                if (accountControllerType == null) return;
 
                 var account = coreAssembly.DefinedTypes.FirstOrDefault(i => i.ImplementedInterfaces.Any(a => a == typeof(IAccount)));
 
-                var tAccount = displayPage.MakeGenericType(account?.AsType()).GetTypeInfo();
+                var tAccount = accountControllerType.MakeGenericType(account?.AsType()).GetTypeInfo();
 
                 if (tAccount == null) return;
 

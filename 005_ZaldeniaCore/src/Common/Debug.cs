@@ -28,20 +28,20 @@ namespace Zaldenia.Core.Common
 
 		public static void WriteLine(IDebugEntity entity)
 		{
-			var str1 = string.Format("[{0}][{1:HH:mm:ss tt zz}][{2}] -> {3}", entity.SessionIdentifier, entity.TimeStamp, entity.Prefix, entity.Message);
-			Log.AppendLine(str1);
-			WriteLine(str1);
+			var line = string.Format("[{0}][{1:HH:mm:ss tt zz}][{2}] -> {3}", entity.SessionIdentifier, entity.TimeStamp, entity.Prefix, entity.Message);
+			Log.AppendLine(line);
+			WriteLine(line);
 			if (!string.IsNullOrWhiteSpace(entity.SubMessage))
 			{
-				str1 = "\t\t" + entity.SubMessage;
-				Log.AppendLine(str1);
-				WriteLine(str1);
+				line = "\t\t" + entity.SubMessage;
+				Log.AppendLine(line);
+				WriteLine(line);
 			}
 			if (string.IsNullOrWhiteSpace(entity.StackTrace))
 				return;
-			str1 = "\t\t" + entity.StackTrace;
-			Log.AppendLine(str1);
-			WriteLine(str1);
+			line = "\t\t" + entity.StackTrace;
+			Log.AppendLine(line);
+			WriteLine(line);
 		}
 
 		void IDebug.WriteLine(IDebugEntity entity)

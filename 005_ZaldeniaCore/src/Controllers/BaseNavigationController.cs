@@ -153,9 +153,9 @@ namespace Zaldenia.Core.Controllers
         {
             if (_NavigationStack.Count > 0)
             {
-                var Result = _NavigationStack.Peek();
+                var guid = _NavigationStack.Peek();
                 INavigationWrapper WrapperResult = null;
-                _NavigationCache.TryGetValue(Result, out WrapperResult);
+                _NavigationCache.TryGetValue(guid, out WrapperResult);
                 return WrapperResult;
             }
             else

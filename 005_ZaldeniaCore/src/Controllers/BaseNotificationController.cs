@@ -51,9 +51,9 @@ namespace Zaldenia.Core.Controllers
         public bool IsInitialized { get; protected set; }
 
         private Type _registerNotificationType;
-        private MethodInfo _getitemsMethodInfo;
+        private MethodInfo _getItemsMethodInfo;
         private MethodInfo _SaveItemMethodInfo;
-        private MethodInfo _DeletesItemMethodInfo;
+        private MethodInfo _deleteItemsMethodInfo;
         private MethodInfo _castMethodInfo;
         protected abstract void DoInit();
         public abstract Task ProcessNotification(INotification Notification);
@@ -120,8 +120,8 @@ namespace Zaldenia.Core.Controllers
         {
             get
             {
-                return _getitemsMethodInfo ??
-                       (_getitemsMethodInfo = typeof(ICache).GetTypeInfo().GetAllMethods().FirstOrDefault(i => i.Name == nameof(ICache.GetItems)).MakeGenericMethod(RegisterNotificationType));
+                return _getItemsMethodInfo ??
+                       (_getItemsMethodInfo = typeof(ICache).GetTypeInfo().GetAllMethods().FirstOrDefault(i => i.Name == nameof(ICache.GetItems)).MakeGenericMethod(RegisterNotificationType));
             }
         }
 
@@ -138,8 +138,8 @@ namespace Zaldenia.Core.Controllers
         {
             get
             {
-                return _DeletesItemMethodInfo ??
-                       (_DeletesItemMethodInfo = typeof(ICache).GetTypeInfo().GetAllMethods().FirstOrDefault(i => i.Name == nameof(ICache.DeleteItems)).MakeGenericMethod(RegisterNotificationType));
+                return _deleteItemsMethodInfo ??
+                       (_deleteItemsMethodInfo = typeof(ICache).GetTypeInfo().GetAllMethods().FirstOrDefault(i => i.Name == nameof(ICache.DeleteItems)).MakeGenericMethod(RegisterNotificationType));
             }
         }
 

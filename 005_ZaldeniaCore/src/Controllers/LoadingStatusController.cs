@@ -29,10 +29,10 @@ namespace Zaldenia.Core.Controllers
 			{
 				IsLoaderCanceled = true;
 				await LoaderGate.WaitAsync();
-				var percentComplete = 300 - DateTime.Now.Subtract(LoaderStarted).TotalMilliseconds;
-				if (percentComplete > 0)
+				var remainingMilliseconds = 300 - DateTime.Now.Subtract(LoaderStarted).TotalMilliseconds;
+				if (remainingMilliseconds > 0)
 				{
-					await Task.Delay((int)percentComplete);
+					await Task.Delay((int)remainingMilliseconds);
 				}
 
 				LoaderStarted = DateTime.MinValue;

@@ -279,7 +279,7 @@ namespace Zaldenia.Core.ViewModels
                 // Keeps the part after "ViewModels.": for X.ViewModels.Orders.DetailViewModel it
                 // gives Orders.DetailViewModel, which the final Replace turns into
                 // Orders_DetailViewModel, logged by LogNeedsDisplay as Orders_Detail.
-                string name2 = name.Substring(name.IndexOf(searchString) + searchString.Length + 1);
+                string key = name.Substring(name.IndexOf(searchString) + searchString.Length + 1);
 
                 // Matches a property named id in any letter case; idProperty is null with no
                 // parameter or no such property, and then nothing is appended for the id.
@@ -290,11 +290,11 @@ namespace Zaldenia.Core.ViewModels
                 // entities; entities that are not list items add type name and id.
                 if (item != null)
                 {
-                    name2 = name2 + " - " + item.GetType().Name + "_" + item.ListValue;
+                    key = key + " - " + item.GetType().Name + "_" + item.ListValue;
                     var iEntity = this.Parameter as IEntity;
                     if (iEntity != null)
                     {
-                        name2 = name2 + " (internal: " + idProperty?.GetValue(iEntity);
+                        key = key + " (internal: " + idProperty?.GetValue(iEntity);
                     }
                 }
                 else
@@ -302,13 +302,13 @@ namespace Zaldenia.Core.ViewModels
                     var iEntity = this.Parameter as IEntity;
                     if (iEntity != null)
                     {
-                        name2 = name2 + " - " + iEntity.GetType().Name + "_" + idProperty?.GetValue(iEntity);
+                        key = key + " - " + iEntity.GetType().Name + "_" + idProperty?.GetValue(iEntity);
                     }
                 }
 
-                name2 = name2.Replace(".", "_");
+                key = key.Replace(".", "_");
 
-                return name2;
+                return key;
             }
             catch
             {
