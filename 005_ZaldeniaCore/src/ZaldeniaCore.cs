@@ -65,7 +65,7 @@ namespace Zaldenia.Core
             try
             {
                 var translationType =
-                    Enumerable.SelectMany(Zaldenia.Core.Modules.LoadedAssemblies, i => i.DefinedTypes)
+                    Modules.LoadedAssemblies.SelectMany(i => i.DefinedTypes)
                         .Concat(coreAssembly.DefinedTypes)
                         .ToArray()
                         .FirstOrDefault(i => i.ImplementedInterfaces.Any(q => q == typeof(BL.Contracts.ITranslation)))?

@@ -125,12 +125,7 @@ namespace Zaldenia.Core.Common
 		{
 			// Returns the TranslateOn attribute found on the runtime type of the object, or null
 			// when there is none, which leaves the default key naming in place.
-			var customAttr = me.GetType().GetTypeInfo().GetCustomAttribute<TranslateOnAttribute>();
-			if(customAttr != null)
-			{
-				return customAttr;
-			}
-			return null;
+			return me.GetType().GetTypeInfo().GetCustomAttribute<TranslateOnAttribute>();
 		}
 		/// <summary>
 		/// Helper to read translation attributes from a command, and setting the Text property. 

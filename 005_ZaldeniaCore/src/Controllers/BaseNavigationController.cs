@@ -196,9 +196,8 @@ namespace Zaldenia.Core.Controllers
                 foreach (var viewModelType in viewmodels)
                     if ((int)(viewModelType.GetCustomAttribute(typeof(ViewTypeAttribute)) as ViewTypeAttribute).ViewType == (int)viewType)
                     {
-                        var t = typeof(NavigationWrapper<>);
                         Debug.WriteLine("[BaseNavigationController][GetWrapperByAttribute] - Trying to create Wrapper with type: {0}", viewModelType.AsType());
-                        return Activator.CreateInstance(t.MakeGenericType(viewModelType.AsType()), Parameter, SourceType) as INavigationWrapper;
+                        return Activator.CreateInstance(typeof(NavigationWrapper<>).MakeGenericType(viewModelType.AsType()), Parameter, SourceType) as INavigationWrapper;
                     }
                 Debug.WriteLine("[BaseNavigationController][GetWrapperByAttribute] - Could not find ViewModel with type: {0}", viewType.ToString());
             }

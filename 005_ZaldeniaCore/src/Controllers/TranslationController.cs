@@ -140,8 +140,7 @@ namespace Zaldenia.Core.Controllers
 
 		ITranslation[] ITranslationController.GetTranslations()
 		{
-			var all = GetTranslations();
-			return all;
+			return GetTranslations();
 		}
 
 		void Init()
@@ -259,8 +258,7 @@ namespace Zaldenia.Core.Controllers
 
 		async Task<IFolder> GetTranslationsFolder()
 		{
-			var folder = await FileSystem.Current.LocalStorage.CreateFolderAsync("Translations", CreationCollisionOption.OpenIfExists);
-			return folder;
+			return await FileSystem.Current.LocalStorage.CreateFolderAsync("Translations", CreationCollisionOption.OpenIfExists);
 		}
 	}
 
