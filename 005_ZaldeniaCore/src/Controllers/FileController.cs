@@ -86,7 +86,7 @@ namespace Zaldenia.Core.Controllers
 
         static async Task<PCLStorage.IFolder> GetFileStorageFolder()
         {
-            return await FileSystem.Current.LocalStorage.CreateFolderAsync("Files", PCLStorage.CreationCollisionOption.OpenIfExists);
+            return await FileSystem.Current.LocalStorage.CreateFolderAsync(Constants.FileStoragePath, PCLStorage.CreationCollisionOption.OpenIfExists);
         }
     }
 }

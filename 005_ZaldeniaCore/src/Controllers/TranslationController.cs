@@ -258,7 +258,7 @@ namespace Zaldenia.Core.Controllers
 
 		async Task<IFolder> GetTranslationsFolder()
 		{
-			return await FileSystem.Current.LocalStorage.CreateFolderAsync("Translations", CreationCollisionOption.OpenIfExists);
+			return await FileSystem.Current.LocalStorage.CreateFolderAsync(Constants.TranslationsStoragePath, CreationCollisionOption.OpenIfExists);
 		}
 	}
 
