@@ -40,13 +40,13 @@ namespace Zaldenia.Core
         {
             try
             {
-                var displayPage = coreAssembly.DefinedTypes.FirstOrDefault(i => i.IsGenericTypeDefinition && i.BaseType?.IsGenericType == true && i.BaseType.GetGenericTypeDefinition() == typeof(BaseAccountController<>));
+                var accountControllerType = coreAssembly.DefinedTypes.FirstOrDefault(i => i.IsGenericTypeDefinition && i.BaseType?.IsGenericType == true && i.BaseType.GetGenericTypeDefinition() == typeof(BaseAccountController<>));
 
-                if (displayPage == null) return;
+                if (accountControllerType == null) return;
 
                 var account = coreAssembly.DefinedTypes.FirstOrDefault(i => i.ImplementedInterfaces.Any(a => a == typeof(IAccount)));
 
-                var tAccount = displayPage.MakeGenericType(account?.AsType()).GetTypeInfo();
+                var tAccount = accountControllerType.MakeGenericType(account?.AsType()).GetTypeInfo();
 
                 if (tAccount == null) return;
 
@@ -65,7 +65,7 @@ namespace Zaldenia.Core
             try
             {
                 var translationType =
-                    Enumerable.SelectMany(Zaldenia.Core.Modules.LoadedAssemblies, i => i.DefinedTypes)
+                    Modules.LoadedAssemblies.SelectMany(i => i.DefinedTypes)
                         .Concat(coreAssembly.DefinedTypes)
                         .ToArray()
                         .FirstOrDefault(i => i.ImplementedInterfaces.Any(q => q == typeof(BL.Contracts.ITranslation)))?

@@ -153,9 +153,9 @@ namespace Zaldenia.Core.Controllers
         {
             if (_NavigationStack.Count > 0)
             {
-                var Result = _NavigationStack.Peek();
+                var guid = _NavigationStack.Peek();
                 INavigationWrapper WrapperResult = null;
-                _NavigationCache.TryGetValue(Result, out WrapperResult);
+                _NavigationCache.TryGetValue(guid, out WrapperResult);
                 return WrapperResult;
             }
             else
@@ -196,9 +196,8 @@ namespace Zaldenia.Core.Controllers
                 foreach (var viewModelType in viewmodels)
                     if ((int)(viewModelType.GetCustomAttribute(typeof(ViewTypeAttribute)) as ViewTypeAttribute).ViewType == (int)viewType)
                     {
-                        var t = typeof(NavigationWrapper<>);
                         Debug.WriteLine("[BaseNavigationController][GetWrapperByAttribute] - Trying to create Wrapper with type: {0}", viewModelType.AsType());
-                        return Activator.CreateInstance(t.MakeGenericType(viewModelType.AsType()), Parameter, SourceType) as INavigationWrapper;
+                        return Activator.CreateInstance(typeof(NavigationWrapper<>).MakeGenericType(viewModelType.AsType()), Parameter, SourceType) as INavigationWrapper;
                     }
                 Debug.WriteLine("[BaseNavigationController][GetWrapperByAttribute] - Could not find ViewModel with type: {0}", viewType.ToString());
             }
