@@ -26,7 +26,7 @@ namespace Zaldenia.Android.Base.UI.Progress
         /// Shortest arc in degrees in indeterminate mode; each step grows the arc from this length
         /// and shrinks it back to it.
         /// </summary>
-        private float INDETERMINANT_MIN_SWEEP = 15;
+        private float INDETERMINATE_MIN_SWEEP = 15;
 
         public CircleProgressView(Context context) : base(context)
         {
@@ -277,7 +277,7 @@ namespace Zaldenia.Android.Base.UI.Progress
             {
                 // Indeterminate mode chains one AnimatorSet per step so the steps play in order 0,
                 // 1, 2.
-                _indeterminateSweep = INDETERMINANT_MIN_SWEEP;
+                _indeterminateSweep = INDETERMINATE_MIN_SWEEP;
 
                 _indeterminateAnimator = new AnimatorSet();
                 AnimatorSet previous = null;
@@ -333,11 +333,11 @@ namespace Zaldenia.Android.Base.UI.Progress
         /// </summary>
         private AnimatorSet CreateIndeterminateAnimator(float step)
         {
-            var maxSweep = (360f * (_animationSteps - 1) / _animationSteps) + INDETERMINANT_MIN_SWEEP;
-            var start = -90 + step * (maxSweep - INDETERMINANT_MIN_SWEEP);
+            var maxSweep = (360f * (_animationSteps - 1) / _animationSteps) + INDETERMINATE_MIN_SWEEP;
+            var start = -90 + step * (maxSweep - INDETERMINATE_MIN_SWEEP);
 
             //sweepAnimator
-            var sweepAnimator = ValueAnimator.OfFloat(INDETERMINANT_MIN_SWEEP, maxSweep);
+            var sweepAnimator = ValueAnimator.OfFloat(INDETERMINATE_MIN_SWEEP, maxSweep);
             // Integer division: 3000 / 3 / 2 = 500 ms per phase.
             sweepAnimator.SetDuration(_animationDuration / _animationSteps / 2);
             sweepAnimator.SetInterpolator(new DecelerateInterpolator(1));
@@ -361,7 +361,7 @@ namespace Zaldenia.Android.Base.UI.Progress
 
             //sweepAnimator2
             var sweepAnimator2 = ValueAnimator.OfFloat(start, start + maxSweep
-                                                                 - INDETERMINANT_MIN_SWEEP);
+                                                                 - INDETERMINATE_MIN_SWEEP);
             sweepAnimator2.SetDuration(_animationDuration / _animationSteps / 2);
             sweepAnimator2.SetInterpolator(new DecelerateInterpolator(1));
             sweepAnimator2.AddUpdateListener(new UpdateListener(obj =>
