@@ -403,16 +403,16 @@ namespace Zaldenia.Android.Base.UI.Time
             DateTime? max = MaxTime;
             #endregion
 
-            LinearLayoutManager manger;
+            LinearLayoutManager manager;
             RecyclerView rv;
 
             if (hour)
             {
-                manger = hoursLayoutManager;
+                manager = hoursLayoutManager;
                 rv = HoursRecyclerView;
             } else
             {
-                manger = minutesLayoutManager;
+                manager = minutesLayoutManager;
                 rv = MinutesRecyclerView;
             }
 
@@ -420,9 +420,9 @@ namespace Zaldenia.Android.Base.UI.Time
             {
                 case RecyclerView.ScrollStateIdle:
                     {
-                        int first = manger.FindFirstVisibleItemPosition();
+                        int first = manager.FindFirstVisibleItemPosition();
                         int next = first + 1;
-                        int last = manger.FindLastVisibleItemPosition();
+                        int last = manager.FindLastVisibleItemPosition();
 
                         if (first != -1 && last != -1)
                         {
@@ -444,7 +444,7 @@ namespace Zaldenia.Android.Base.UI.Time
                                     if ((hour && selected <= min.Value.Hour) || (!hour && selected < min.Value.Minute && this._selectedHourMin <= min.Value.Hour))
                                     {
                                         selected = hour ? min.Value.Hour : min.Value.Minute;
-                                        manger.SmoothScrollToPosition(rv, null, selected + 1);
+                                        manager.SmoothScrollToPosition(rv, null, selected + 1);
                                     } else if (hour)
                                     {
                                         if (this._selectedMinuteMin < min.Value.Minute)
@@ -474,7 +474,7 @@ namespace Zaldenia.Android.Base.UI.Time
                                     if ((hour && selected > max.Value.Hour) || (!hour && selected > max.Value.Minute && this._selectedHourMax >= max.Value.Hour))
                                     {
                                         selected = hour ? max.Value.Hour : max.Value.Minute;
-                                        manger.SmoothScrollToPosition(rv, null, selected == 0 ? selected : selected - 1);
+                                        manager.SmoothScrollToPosition(rv, null, selected == 0 ? selected : selected - 1);
                                     }
                                     else if (hour)
                                     {
