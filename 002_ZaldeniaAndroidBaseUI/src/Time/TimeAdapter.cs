@@ -49,7 +49,7 @@ namespace Zaldenia.Android.Base.UI.Time
         {
             LinearLayout viewItem = new LinearLayout(parent.Context)
             {
-                LayoutParameters = new RecyclerView.LayoutParams(-1, -2),
+                LayoutParameters = new RecyclerView.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent),
                 Orientation = Orientation.Vertical
             };
 

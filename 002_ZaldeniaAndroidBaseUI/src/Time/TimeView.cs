@@ -180,7 +180,7 @@ namespace Zaldenia.Android.Base.UI.Time
         {
             int paddingTB = DpToPx(20);
 
-            RelativeLayout.LayoutParams param = new RelativeLayout.LayoutParams(-1, -1);
+            RelativeLayout.LayoutParams param = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             param.AddRule(global::Android.Widget.LayoutRules.CenterInParent);
             Orientation = Orientation.Vertical;
             LayoutParameters = param;
@@ -192,7 +192,7 @@ namespace Zaldenia.Android.Base.UI.Time
             #region main view
             TimeHolder = new LinearLayout(context)                           
             {
-                LayoutParameters = new RelativeLayout.LayoutParams(-1, -1),
+                LayoutParameters = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent),
                 Orientation = Orientation.Horizontal,
             };
 
@@ -244,7 +244,7 @@ namespace Zaldenia.Android.Base.UI.Time
             #region seperator
             TextView sep = new TextView(context);
             sep.SetTextColor(Theme.SelectedColor);
-            sep.LayoutParameters = new LinearLayout.LayoutParams(-2, -1);
+            sep.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent);
             sep.Gravity = GravityFlags.Center;
             sep.SetTextSize(global::Android.Util.ComplexUnitType.Sp, 30);
             sep.Text = ":";
@@ -564,7 +564,7 @@ namespace Zaldenia.Android.Base.UI.Time
 
         static Drawable GetDrawable(int Id)
         {
-            if (((int)global::Android.OS.Build.VERSION.SdkInt) >= 21)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
             {
                 return Application.Context.Resources.GetDrawable(Id, null);
             }
@@ -584,7 +584,7 @@ namespace Zaldenia.Android.Base.UI.Time
 
             var pad = DpToPx(150);
 
-            TimeHolder.LayoutParameters = new LinearLayout.LayoutParams(-1, pad);
+            TimeHolder.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, pad);
         }
 
 

@@ -44,7 +44,7 @@ namespace Zaldenia.Android.Base.UI.WebView
 			PrintDocumentAdapter printAdapter;
 
 			// Get a print adapter instance
-			if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
+			if (global::Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
 				printAdapter = webView.CreatePrintDocumentAdapter(_jobName);
 			else
 				printAdapter = webView.CreatePrintDocumentAdapter();
