@@ -365,7 +365,7 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
 
         private static int GetScreenWidth()
         {
-            Display d = Application.Context.GetSystemService("window").JavaCast<IWindowManager>().DefaultDisplay;
+            Display d = Application.Context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>().DefaultDisplay;
             Point p = new Point();
             d.GetSize(p);
 
@@ -536,11 +536,11 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
                 {
                     if (LeftMenuOut == false && RightMenuOut == false)
                     {
-                        ShowRightMenu(_traveledDistance < -80);
+                        ShowRightMenu(_traveledDistance < -_maxX);
                     }
                     else if (LeftMenuOut && RightMenuOut == false)
                     {
-                        ShowLeftMenu(_traveledDistance >= -80);
+                        ShowLeftMenu(_traveledDistance >= -_maxX);
                     }
                 }
                 _dir = Direction.Idle;
@@ -620,11 +620,11 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
                 {
                     if (LeftMenuOut == false && RightMenuOut == false)
                     {
-                        ShowRightMenu(_traveledDistance < -80);
+                        ShowRightMenu(_traveledDistance < -_maxX);
                     }
                     else if (LeftMenuOut && RightMenuOut == false)
                     {
-                        ShowLeftMenu(_traveledDistance >= -80);
+                        ShowLeftMenu(_traveledDistance >= -_maxX);
                     }
                 }
                 _dir = Direction.Idle;
@@ -645,7 +645,7 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
                 float posX = _parentView.GetX();
                 maxX = -(_leftMenuWidth + _contentWidth);
 
-                float toR = ((float)posX / (float)maxX) * 100.0f;
+                float toR = (posX / maxX) * 100.0f;
                 
 
                 OnPositionChanged?.Invoke(null, toR);
@@ -655,7 +655,7 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
                 float posX = _contentView.GetX();
                 maxX = -(_leftMenuWidth + _contentWidth);
 
-                float toR = ((float)posX / (float)maxX) * 100.0f;
+                float toR = (posX / maxX) * 100.0f;
                 
                 OnPositionChanged?.Invoke(null, toR);
             }
