@@ -47,8 +47,7 @@ namespace Zaldenia.Android.Base.UI.Dialog
 
         private void Init(Context context)
         {
-            SystemUiFlags uiOptions =  SystemUiFlags.HideNavigation;
-            Window.DecorView.SystemUiVisibility = uiOptions;
+            Window.DecorView.SystemUiVisibility = SystemUiFlags.HideNavigation;
             Window.AddFlags(WindowManagerFlags.NotFocusable);
             var rectangle = new Rect();
             Window.DecorView.GetWindowVisibleDisplayFrame(rectangle);
@@ -71,7 +70,7 @@ namespace Zaldenia.Android.Base.UI.Dialog
 
             var backgroundColor = new Color
             {
-                A = (byte)((float)((float)Theme.Alpha / 100f) * 255f),
+                A = (byte)((Theme.Alpha / 100f) * 255f),
                 R = Theme.BackgroundColor.R,
                 G = Theme.BackgroundColor.G,
                 B = Theme.BackgroundColor.B,

@@ -70,10 +70,10 @@ namespace Zaldenia.Android.Base.UI.Dialog
                 Theme.Alpha = 100;
 
             // Converts the percentage to 0 to 255: 50 gives (int)(0.5 * 255) = 127.
-            int _alpha = (int) ((float) (Theme.Alpha/100f)*255);
+            int alpha = (int) ((Theme.Alpha/100f)*255);
 
             var back = new ColorDrawable(Theme.BackgroundColor);
-            back.SetAlpha(_alpha);
+            back.SetAlpha(alpha);
 
             _view = new RelativeLayout(context);
             _view.SetMinimumHeight(rectangle.Height());
