@@ -599,9 +599,8 @@ namespace Zaldenia.Android.Base.Base
                 var attribute = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
                 if (attribute is DialogTypeAttribute named && typeof(CoreAlertDialog).IsAssignableFrom(named.DialogType))
                 {
-                    var dialogTypeAttribute = (attribute as DialogTypeAttribute);
                     // The dialog type must have a constructor that takes the activity.
-                    return Activator.CreateInstance(dialogTypeAttribute.DialogType, CurrentActivity) as CoreAlertDialog;
+                    return Activator.CreateInstance(named.DialogType, CurrentActivity) as CoreAlertDialog;
                 }
 
                 else
@@ -641,8 +640,7 @@ namespace Zaldenia.Android.Base.Base
                 var attribute = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
                 if (attribute is DialogTypeAttribute named && typeof(CoreLoaderDialog).IsAssignableFrom(named.DialogType))
                 {
-                    var dialogTypeAttribute = (attribute as DialogTypeAttribute);
-                    return Activator.CreateInstance(dialogTypeAttribute.DialogType, CurrentActivity) as CoreLoaderDialog;
+                    return Activator.CreateInstance(named.DialogType, CurrentActivity) as CoreLoaderDialog;
                 }
                 else
                 {
