@@ -62,7 +62,7 @@ namespace Zaldenia.Android.Base.Utils
 		public static async Task<MediaInteractionPickedEventArgs> ImagePathToMediaInteractionPickedEventArgs(string path, int requestCode)
 		{
 			Location location = null;
-			var DateTime = System.DateTime.Now;
+			var dateTime = System.DateTime.Now;
 			try
 			{
 				ExifInterface exif = new ExifInterface(path);
@@ -70,7 +70,7 @@ namespace Zaldenia.Android.Base.Utils
 				try
 				{
 					var t = exif.GetAttribute(ExifInterface.TagDatetime);
-					DateTime = System.DateTime.ParseExact(t, "yyyy:MM:dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+					dateTime = System.DateTime.ParseExact(t, "yyyy:MM:dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 				}
 				catch (Exception) { }
 
@@ -86,9 +86,7 @@ namespace Zaldenia.Android.Base.Utils
 			}
 			catch (Exception) { }
 
-			var file = new File(path);
 			var ext = System.IO.Path.GetExtension(path);
-			System.IO.Path.GetFileNameWithoutExtension(path);
 			var bytes = await FileUtils.ConvertToByteArray(path);
 			var pickType = MediaPickType.None;
 			switch (requestCode)
@@ -104,7 +102,7 @@ namespace Zaldenia.Android.Base.Utils
 			{
 				FileExt = ext,
 				Bytes = bytes,
-				DateTime = DateTime,
+				DateTime = dateTime,
 				MediaPickType = pickType,
 				Location = location
 			};
@@ -115,8 +113,8 @@ namespace Zaldenia.Android.Base.Utils
 	{
 		public static bool HasLocationPermission(this Context context)
 		{
-			return ((int)ContextCompat.CheckSelfPermission(context, global::Android.Manifest.Permission.AccessNetworkState) ==
-					(int)Permission.Granted &&
+			return (ContextCompat.CheckSelfPermission(context, global::Android.Manifest.Permission.AccessNetworkState) ==
+					Permission.Granted &&
 					ContextCompat.CheckSelfPermission(context, global::Android.Manifest.Permission.AccessFineLocation) == Permission.Granted);
 		}
 
@@ -252,8 +250,8 @@ namespace Zaldenia.Android.Base.Utils
 				var chooser = Intent.CreateChooser(target, title);
 				chooser.PutExtra(Intent.ExtraInitialIntents, targets.ToArray());
 
-				foreach (var sss in targets)
-					Log(string.Format("Array: {0}", sss));
+				foreach (var intent in targets)
+					Log(string.Format("Array: {0}", intent));
 
 				(context as global::Android.App.Activity)?.StartActivityForResult(chooser, 100);
 			}
@@ -353,8 +351,8 @@ namespace Zaldenia.Android.Base.Utils
 				var chooser = Intent.CreateChooser(target, title);
 				chooser.PutExtra(Intent.ExtraInitialIntents, targets.ToArray());
 
-				foreach (var sss in targets)
-					Log(string.Format("Array: {0}", sss));
+				foreach (var intent in targets)
+					Log(string.Format("Array: {0}", intent));
 				(context as global::Android.App.Activity)?.StartActivityForResult(chooser, 100);
 			}
 			else
@@ -490,7 +488,7 @@ namespace Zaldenia.Android.Base.Utils
 
 		public static void Biometrics(Context context, GetAvailableBioMetricsEventArgs args)
 		{
-			if ((int)global::Android.OS.Build.VERSION.SdkInt >= 23)
+			if (global::Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
 			{
 				var fingerprintManager = global::Android.Support.V4.Hardware.Fingerprint.FingerprintManagerCompat.From(context);
 				if (fingerprintManager.IsHardwareDetected && fingerprintManager.HasEnrolledFingerprints)
@@ -509,7 +507,7 @@ namespace Zaldenia.Android.Base.Utils
 		{
 			var snackbarStyle = snackbarType as Zaldenia.Android.Base.UI.Snackbar.SnackbarStyle;
 
-			var dur = -2;
+			var dur = global::Android.Support.Design.Widget.Snackbar.LengthIndefinite;
 			switch (duration)
 			{
 				case SnackbarDuration.Short:
