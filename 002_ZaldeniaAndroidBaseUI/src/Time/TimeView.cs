@@ -180,7 +180,7 @@ namespace Zaldenia.Android.Base.UI.Time
         {
             int paddingTB = DpToPx(20);
 
-            RelativeLayout.LayoutParams param = new RelativeLayout.LayoutParams(-1, -1);
+            RelativeLayout.LayoutParams param = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             param.AddRule(global::Android.Widget.LayoutRules.CenterInParent);
             Orientation = Orientation.Vertical;
             LayoutParameters = param;
@@ -192,7 +192,7 @@ namespace Zaldenia.Android.Base.UI.Time
             #region main view
             TimeHolder = new LinearLayout(context)                           
             {
-                LayoutParameters = new RelativeLayout.LayoutParams(-1, -1),
+                LayoutParameters = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent),
                 Orientation = Orientation.Horizontal,
             };
 
@@ -244,7 +244,7 @@ namespace Zaldenia.Android.Base.UI.Time
             #region seperator
             TextView sep = new TextView(context);
             sep.SetTextColor(Theme.SelectedColor);
-            sep.LayoutParameters = new LinearLayout.LayoutParams(-2, -1);
+            sep.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent);
             sep.Gravity = GravityFlags.Center;
             sep.SetTextSize(global::Android.Util.ComplexUnitType.Sp, 30);
             sep.Text = ":";
@@ -403,16 +403,16 @@ namespace Zaldenia.Android.Base.UI.Time
             DateTime? max = MaxTime;
             #endregion
 
-            LinearLayoutManager manger;
+            LinearLayoutManager manager;
             RecyclerView rv;
 
             if (hour)
             {
-                manger = hoursLayoutManager;
+                manager = hoursLayoutManager;
                 rv = HoursRecyclerView;
             } else
             {
-                manger = minutesLayoutManager;
+                manager = minutesLayoutManager;
                 rv = MinutesRecyclerView;
             }
 
@@ -420,9 +420,9 @@ namespace Zaldenia.Android.Base.UI.Time
             {
                 case RecyclerView.ScrollStateIdle:
                     {
-                        int first = manger.FindFirstVisibleItemPosition();
+                        int first = manager.FindFirstVisibleItemPosition();
                         int next = first + 1;
-                        int last = manger.FindLastVisibleItemPosition();
+                        int last = manager.FindLastVisibleItemPosition();
 
                         if (first != -1 && last != -1)
                         {
@@ -444,7 +444,7 @@ namespace Zaldenia.Android.Base.UI.Time
                                     if ((hour && selected <= min.Value.Hour) || (!hour && selected < min.Value.Minute && this._selectedHourMin <= min.Value.Hour))
                                     {
                                         selected = hour ? min.Value.Hour : min.Value.Minute;
-                                        manger.SmoothScrollToPosition(rv, null, selected + 1);
+                                        manager.SmoothScrollToPosition(rv, null, selected + 1);
                                     } else if (hour)
                                     {
                                         if (this._selectedMinuteMin < min.Value.Minute)
@@ -474,7 +474,7 @@ namespace Zaldenia.Android.Base.UI.Time
                                     if ((hour && selected > max.Value.Hour) || (!hour && selected > max.Value.Minute && this._selectedHourMax >= max.Value.Hour))
                                     {
                                         selected = hour ? max.Value.Hour : max.Value.Minute;
-                                        manger.SmoothScrollToPosition(rv, null, selected == 0 ? selected : selected - 1);
+                                        manager.SmoothScrollToPosition(rv, null, selected == 0 ? selected : selected - 1);
                                     }
                                     else if (hour)
                                     {
@@ -564,7 +564,7 @@ namespace Zaldenia.Android.Base.UI.Time
 
         static Drawable GetDrawable(int Id)
         {
-            if (((int)global::Android.OS.Build.VERSION.SdkInt) >= 21)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
             {
                 return Application.Context.Resources.GetDrawable(Id, null);
             }
@@ -584,7 +584,7 @@ namespace Zaldenia.Android.Base.UI.Time
 
             var pad = DpToPx(150);
 
-            TimeHolder.LayoutParameters = new LinearLayout.LayoutParams(-1, pad);
+            TimeHolder.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, pad);
         }
 
 
