@@ -107,7 +107,7 @@ namespace Zaldenia.Android.Location
         async Task RequestLocationUpdates()
         {
             // Request location updates
-            var result = await LocationServices.FusedLocationApi.RequestLocationUpdates(_googleApiClient, _locationRequest, this, Looper.MainLooper);
+            await LocationServices.FusedLocationApi.RequestLocationUpdates(_googleApiClient, _locationRequest, this, Looper.MainLooper);
         }
         
         void BuildGoogleApiClient()
