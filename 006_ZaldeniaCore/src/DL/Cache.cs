@@ -129,7 +129,7 @@ namespace Zaldenia.Core.DL
         void ICache.SaveItem<T>(T Item) { SaveItem(Item, false); }
         void ICache.SaveItems<T>(IEnumerable<T> items) { SaveItems(items, false); }
         void ICache.SaveItem<T>(T Item, bool forceInsert) { SaveItem(Item, forceInsert); }
-        void ICache.SaveItems<T>(IEnumerable<T> tems, bool insertAllItems) { SaveItems(tems, insertAllItems); }
+        void ICache.SaveItems<T>(IEnumerable<T> items, bool insertAllItems) { SaveItems(items, insertAllItems); }
         void ICache.DeleteItem<T>(T Item) { DeleteItem(Item); }
         void ICache.DeleteItems<T>(IEnumerable<T> Items) { DeleteItems(Items); }
         void ICache.ClearCache() { ClearCache(); }
