@@ -127,12 +127,12 @@ namespace Zaldenia.Core.DL
             return true;
         }
 
-        public static void WriteLine(string p0)
+        public static void WriteLine(string message)
         {
             Modules.Debug?.WriteLine(new DebugEntity
             {
                 Identifier = "[Database]",
-                Message = p0
+                Message = message
             });
         }
     }
