@@ -100,7 +100,7 @@ namespace Vissengids.Core.BL
         /// The bound is inclusive and any one score is enough: scores 0.35, 0.42 and 0.10 make this
         /// true, although the title and names still come from match 1.
         /// </summary>
-        public bool IsPositive => Score1 >= 0.40 || Score2 >= 0.40 || Score3 >= 0.40;
+        public bool IsPositive => Score1 >= Constants.PositiveObservation || Score2 >= Constants.PositiveObservation || Score3 >= Constants.PositiveObservation;
 
         /// <summary>
         /// Non-positive observations show a translated placeholder in place of a species name.

@@ -20,7 +20,7 @@ namespace Vissengids.Core.DL
         public static async Task CheckObservations()
         {
             var observationVersion = CrossSettings.Current.GetValueOrDefault("ObservationVersion", 0, "Settings.dat");
-            if (observationVersion < 1) {
+            if (observationVersion < Constants.ObservationVersion) {
                 await Modules.Load(typeof(DatabaseHelper).Assembly, typeof(Database));
 
                 if (Cache.GetItems<Observation>().Any())
@@ -30,14 +30,14 @@ namespace Vissengids.Core.DL
 
                 await Modules.Unload(typeof(Database));
 
-                CrossSettings.Current.AddOrUpdateValue("ObservationVersion", 1, "Settings.dat");
+                CrossSettings.Current.AddOrUpdateValue("ObservationVersion", Constants.ObservationVersion, "Settings.dat");
             }
         }
 
         public static async Task MigrateDatabase()
         {
             var version = CrossSettings.Current.GetValueOrDefault("Version", 0, "Settings.dat");
-            if (version < 5) {
+            if (version < Constants.DatabaseVersion) {
                 // Load database
                 await Modules.Load(typeof(DatabaseHelper).Assembly, typeof(Database));
 
@@ -70,7 +70,7 @@ namespace Vissengids.Core.DL
                     Database.SaveItems(observations, false);
                 }
 
-                CrossSettings.Current.AddOrUpdateValue("Version", 5, "Settings.dat");
+                CrossSettings.Current.AddOrUpdateValue("Version", Constants.DatabaseVersion, "Settings.dat");
             }
         }
 

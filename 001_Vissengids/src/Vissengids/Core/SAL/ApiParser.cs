@@ -153,7 +153,7 @@ namespace Vissengids.Core.SAL
             {
 
                 using var ctk = new CancellationTokenSource();
-                ctk.CancelAfter(15000);
+                ctk.CancelAfter(Constants.FetchTimeOut);
                 using var response = await Client.GetAsync($"{Constants.ApiUrl}{endpoint}",ctk.Token);
 
                 if (response.IsSuccessStatusCode)

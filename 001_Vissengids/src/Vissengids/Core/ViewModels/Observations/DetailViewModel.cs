@@ -39,7 +39,7 @@ namespace Vissengids.Core.ViewModels.Observations
         {
             base.SetParameter(parameter);
 
-            PositiveObservation = CurrentItem.Score1 >= 0.4;
+            PositiveObservation = CurrentItem.Score1 >= Constants.PositiveObservation;
             DisplayTitle = PositiveObservation ? CurrentItem.FishName : T_ObservationUncertain;
             DisplaySubTitle = PositiveObservation ? CurrentItem.FishLatinName : T_TryAgain;
             T_Score = string.Format(T_Score, PositiveObservation ? (CurrentItem.Score1 * 100).ToString("N0") : string.Format("< {0:N0}", 40));

@@ -178,7 +178,7 @@ namespace Vissengids.Core.ViewModels.Observations
                     GpsController.Instance.Stop(GpsController.Instance.CurrentViewModel);
                 }
                 GpsController.Instance.Start(this, GpsType.HighAccuracy);
-                await Task.Delay(15000);
+                await Task.Delay(Constants.FetchTimeOut);
 
                 // update ui
                 LocationFetched?.Invoke(this, EventArgs.Empty);

@@ -86,7 +86,7 @@ namespace Vissengids.Core.ViewModels.Observations
                 }
             }
             
-            PositiveObservation = list.Any(q => q.Score >= 0.4);
+            PositiveObservation = list.Any(q => q.Score >= Constants.PositiveObservation);
 
             Items = list.ToObservableCollection();
         }

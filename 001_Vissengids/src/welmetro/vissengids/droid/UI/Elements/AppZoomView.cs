@@ -100,8 +100,8 @@ namespace welmetro.vissengids.droid.UI.Elements
                                     return true;
                                 }
 
-                                float height = values[0] * _image.Drawable.IntrinsicWidth;
-                                float width = values[4] * _image.Drawable.IntrinsicHeight;
+                                float height = values[Matrix.MscaleX] * _image.Drawable.IntrinsicWidth;
+                                float width = values[Matrix.MscaleY] * _image.Drawable.IntrinsicHeight;
 
                                 float newX = e.GetX() - _start.X;
                                 float newY = e.GetY() - _start.Y;
@@ -148,8 +148,8 @@ namespace welmetro.vissengids.droid.UI.Elements
 
                                     float[] smth = new float[9];
                                     _matrix.GetValues(smth);
-                                    float pixelX = smth[0];
-                                    float pixelY = smth[4];
+                                    float pixelX = smth[Matrix.MscaleX];
+                                    float pixelY = smth[Matrix.MscaleY];
 
                                     if (pixelX <= MIN_ZOOM)
                                     {
