@@ -78,18 +78,18 @@ namespace Vissengids.Core.DL
         {
             try {
                 var path = DatabasePlatform.GetPath(typeof(DatabaseHelper).Assembly);
-                var folder = path.Substring(0, path.Length - "Vissengids.db3".Length);
+                var folder = path.Substring(0, path.Length - Constants.DatabaseName.Length);
 
                 var existing = await FileSystem.Current.GetFileFromPathAsync(path);
                 if (existing == null || force) {
                     // Load embedded database
-                    var bts = Zaldenia.Core.Common.ModulesUtils.GetEmbeddedResourceToByte("Vissengids.db3", typeof(DatabaseHelper).Assembly.FullName);
+                    var bts = Zaldenia.Core.Common.ModulesUtils.GetEmbeddedResourceToByte(Constants.DatabaseName, typeof(DatabaseHelper).Assembly.FullName);
 
                     // Get folder
                     var storage = await FileSystem.Current.GetFolderFromPathAsync(folder);
 
                     // Write new client database
-                    var file = await storage.CreateFileAsync("Vissengids.db3", CreationCollisionOption.ReplaceExisting);
+                    var file = await storage.CreateFileAsync(Constants.DatabaseName, CreationCollisionOption.ReplaceExisting);
                     using (var original = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite)) {
                         original.Write(bts, 0, bts.Length);
                     }

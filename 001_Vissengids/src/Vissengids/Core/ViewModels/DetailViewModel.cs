@@ -37,7 +37,7 @@ namespace Vissengids.Core.ViewModels
         protected override void CreateCommands()
         {
             base.CreateCommands();
-            C_OpenMijnVisMaat = new Command(o => InteractionController.OpenApp(this, "MijnVismaat://", "522384282", "nl.mijnvismaat"));
+            C_OpenMijnVisMaat = new Command(o => InteractionController.OpenApp(this, Constants.iOSMijnVismaatUrl, "522384282", Constants.AndroidMijnVismaatPackageName));
         }
     }
 }

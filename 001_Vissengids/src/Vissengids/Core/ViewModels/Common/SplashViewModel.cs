@@ -22,7 +22,7 @@ using Vissengids.Core.DL;
 namespace Vissengids.Core.ViewModels.Common
 {
     [ViewType(ViewType.Splash)]
-    [DatabaseConfiguration("Vissengids.db3",false)]
+    [DatabaseConfiguration(Constants.DatabaseName,false)]
 
     public class SplashViewModel : Zaldenia.Core.ViewModels.SplashViewModel<Translation>
     {

@@ -20,7 +20,7 @@ namespace welmetro.vissengids.droid.Helpers.ShareWithApp
             {
                 string extension = GetExtension(activity, uri);
 
-                file = new Java.IO.File(activity.CacheDir, $"Vissengids_TempImageName.{extension}");
+                file = new Java.IO.File(activity.CacheDir, $"{Vissengids.Core.Constants.ImageName}.{extension}");
 
                 byte[] bytes;
                 using (var input = activity.ContentResolver.OpenInputStream(uri))

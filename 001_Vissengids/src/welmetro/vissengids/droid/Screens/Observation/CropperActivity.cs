@@ -141,7 +141,7 @@ namespace welmetro.vissengids.droid.Screens.Observation
         {
             _topBar.Title = ViewModel.Title;
 
-            string path = await FileController.GetFilePath("temp_file");
+            string path = await FileController.GetFilePath(CropperViewModel.TempFileName);
             var filePath = Android.Net.Uri.FromFile(new Java.IO.File(path));
 
             _cropper.StartLoad(filePath, new LoadCallback(() => OnError(), () => OnSuccess()));
