@@ -6,7 +6,7 @@ namespace Vissengids.Core
     {
         public const string DatabaseName = "Vissengids.db3";
 
-        public const string FresWaterQuestionId = "a8997b8a-25e1-4b87-bab1-4712b62141cb";
+        public const string FreshWaterQuestionId = "a8997b8a-25e1-4b87-bab1-4712b62141cb";
 
         public const string SaltWaterQuestionId = "9df50cee-1654-4e51-a3fe-e98cbb4b8f03";
 

@@ -96,8 +96,8 @@ namespace Vissengids.Core.ViewModels.Observations
             try
             {
                 string fileName = Guid.NewGuid() + ".jpg";
-                var qq = await ApiParser.Instance.Observe(fileName, ImageBytes, Location);
-                var observation = qq.First();
+                var observations = await ApiParser.Instance.Observe(fileName, ImageBytes, Location);
+                var observation = observations.First();
 
                 // Save observation
                 Cache.SaveItem(observation);

@@ -19,7 +19,7 @@ namespace Vissengids.Core.ViewModels.Observations.Photo
         public bool ShouldSaveTempPhoto { get; }
 
         public Action<byte[], bool> NextAction { get; private set; }
-        public byte[] OrginalImage { get; private set; }
+        public byte[] OriginalImage { get; private set; }
         public byte[] CroppedImage { get; private set; }
 
         #endregion
@@ -36,7 +36,7 @@ namespace Vissengids.Core.ViewModels.Observations.Photo
         {
             if (ShouldSaveTempPhoto)
             {
-                // Store orginal image in filesystem
+                // Store original image in filesystem
                 await SavePhoto();
             }
         }
@@ -49,7 +49,7 @@ namespace Vissengids.Core.ViewModels.Observations.Photo
                 return;
             }
 
-            this.OrginalImage = q.Item1;
+            this.OriginalImage = q.Item1;
             this.NextAction = q.Item2;
         }
 
@@ -87,7 +87,7 @@ namespace Vissengids.Core.ViewModels.Observations.Photo
                 CroppedImage = obj as byte[];
                 NextAction?.Invoke(CroppedImage, false);
 
-                // Delete orginal file
+                // Delete original file
                 if (ShouldSaveTempPhoto)
                 {
                     await DeletePhoto();
@@ -105,7 +105,7 @@ namespace Vissengids.Core.ViewModels.Observations.Photo
             await Task.Delay(100);
             NextAction?.Invoke(null, true);
 
-            // Delete orginal file
+            // Delete original file
             if (ShouldSaveTempPhoto)
             {
                 await DeletePhoto();
@@ -130,7 +130,7 @@ namespace Vissengids.Core.ViewModels.Observations.Photo
         /// <returns></returns>
         protected virtual async Task SavePhoto()
         {
-            var s = await FileController.SaveFile(TempFileName, OrginalImage);
+            var s = await FileController.SaveFile(TempFileName, OriginalImage);
         }
 
         /// <summary>
