@@ -100,8 +100,8 @@ namespace welmetro.vissengids.droid.UI.Elements
                                     return true;
                                 }
 
-                                float height = values[Matrix.MscaleX] * _image.Drawable.IntrinsicWidth;
-                                float width = values[Matrix.MscaleY] * _image.Drawable.IntrinsicHeight;
+                                float width = values[Matrix.MscaleX] * _image.Drawable.IntrinsicWidth;
+                                float height = values[Matrix.MscaleY] * _image.Drawable.IntrinsicHeight;
 
                                 float newX = e.GetX() - _start.X;
                                 float newY = e.GetY() - _start.Y;
@@ -119,14 +119,14 @@ namespace welmetro.vissengids.droid.UI.Elements
                                     newY = Height - translateY - _border;
                                 }
 
-                                if (newTranslateY < -(width - _border))
+                                if (newTranslateY < -(height - _border))
                                 {
-                                    newY = -(width + translateY - _border);
+                                    newY = -(height + translateY - _border);
                                 }
 
-                                if (newTranslateX < -(height - _border))
+                                if (newTranslateX < -(width - _border))
                                 {
-                                    newX = -(height + translateX - _border);
+                                    newX = -(width + translateX - _border);
                                 }
 
                                 _matrix.PostTranslate(newX, newY);
@@ -146,18 +146,18 @@ namespace welmetro.vissengids.droid.UI.Elements
                                         _matrix.PostScale(scale, scale, _end.X, _end.Y);
                                     }
 
-                                    float[] smth = new float[9];
-                                    _matrix.GetValues(smth);
-                                    float pixelX = smth[Matrix.MscaleX];
-                                    float pixelY = smth[Matrix.MscaleY];
+                                    float[] matrixValues = new float[9];
+                                    _matrix.GetValues(matrixValues);
+                                    float scaleX = matrixValues[Matrix.MscaleX];
+                                    float scaleY = matrixValues[Matrix.MscaleY];
 
-                                    if (pixelX <= MIN_ZOOM)
+                                    if (scaleX <= MIN_ZOOM)
                                     {
-                                        _matrix.PostScale(MIN_ZOOM / pixelX, MIN_ZOOM / pixelY, _end.X, _end.Y);
+                                        _matrix.PostScale(MIN_ZOOM / scaleX, MIN_ZOOM / scaleY, _end.X, _end.Y);
                                     }
-                                    else if (pixelX >= MAX_ZOOM)
+                                    else if (scaleX >= MAX_ZOOM)
                                     {
-                                        _matrix.PostScale(MAX_ZOOM / pixelX, MAX_ZOOM / pixelY, _end.X, _end.Y);
+                                        _matrix.PostScale(MAX_ZOOM / scaleX, MAX_ZOOM / scaleY, _end.X, _end.Y);
                                     }
                                 }
 
