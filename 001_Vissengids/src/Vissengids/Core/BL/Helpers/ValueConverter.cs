@@ -52,8 +52,7 @@ namespace Vissengids.Core.BL.Helpers
             }
             catch (Exception e)
             {
-                var exception = e;
-                Crashes.TrackError(exception, new Dictionary<string, string>() {{"property_name", reader.Path}});
+                Crashes.TrackError(e, new Dictionary<string, string>() {{"property_name", reader.Path}});
             }
 
             return objectType.IsValueType ? Activator.CreateInstance(objectType) : null;

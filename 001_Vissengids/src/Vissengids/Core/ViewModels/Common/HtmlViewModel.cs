@@ -22,7 +22,7 @@ namespace Vissengids.Core.ViewModels.Common
                 return;
             }
             PageType = (HtmlPages)parameter;
-            switch ((HtmlPages)parameter)
+            switch (PageType)
             {
                 case HtmlPages.Info:
                     Title = T_InfoTitle.ToUpper();

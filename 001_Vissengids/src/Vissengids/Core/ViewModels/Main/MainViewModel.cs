@@ -109,7 +109,7 @@ namespace Vissengids.Core.ViewModels.Main
             MenuItems = GetMenuItems().ToObservableCollection();
             await Reload();
             SetTranslatesToUpper();
-            var _PersonalityQuestions = Cache.GetItems<Question>();
+            Cache.GetItems<Question>();
         }
 
         public override async Task Reload()

@@ -130,7 +130,7 @@ namespace Vissengids.Core.ViewModels.Observations.Photo
         /// <returns></returns>
         protected virtual async Task SavePhoto()
         {
-            var s = await FileController.SaveFile(TempFileName, OriginalImage);
+            await FileController.SaveFile(TempFileName, OriginalImage);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace welmetro.vissengids.droid.Helpers.ShareWithApp
             Java.IO.File file = null;
             Location location = null;
 
-            if ((uri != null))
+            if (uri != null)
             {
                 string extension = GetExtension(activity, uri);
 

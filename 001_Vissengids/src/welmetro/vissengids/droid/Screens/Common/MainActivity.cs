@@ -206,7 +206,7 @@ namespace welmetro.vissengids.droid.Screens.Common
             {
                 _isLeftMenuOut = _slideMenu.LeftMenuOut;
 
-                RunOnUiThread(new Action(async () =>
+                RunOnUiThread(async () =>
                 {
                     if (_isLeftMenuOut)
                     {
@@ -218,7 +218,7 @@ namespace welmetro.vissengids.droid.Screens.Common
                     {
                         (CurrentFragment as IAppFragment)?.SetTitle(this);
                     }
-                }));
+                });
 
                 _topBar.LeftMenuAnimation(_isLeftMenuOut, CurrentFragment);
             }

@@ -113,7 +113,7 @@ namespace welmetro.vissengids.droid.Screens.Observation
                     {
                         using (var stream = new System.IO.MemoryStream())
                         {
-                            var result = await img.CompressAsync(Bitmap.CompressFormat.Jpeg, 100, stream);
+                            await img.CompressAsync(Bitmap.CompressFormat.Jpeg, 100, stream);
                             var bytes = stream.ToArray();
 
                             ViewModel?.C_SetCroppedImage?.Execute(bytes);

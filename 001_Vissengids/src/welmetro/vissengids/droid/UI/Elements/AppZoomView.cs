@@ -206,14 +206,13 @@ namespace welmetro.vissengids.droid.UI.Elements
 
                 if (imageWidth < imageViewWidth)
                 {
-                    scale = (float)_image.Width / (float)_image.Drawable.IntrinsicWidth;
+                    scale = (float)_image.Width / _image.Drawable.IntrinsicWidth;
                 }
                 else if (imageWidth > imageViewWidth)
                 {
-                    scale = (float)_image.Width / (float)_image.Drawable.IntrinsicWidth;
+                    scale = (float)_image.Width / _image.Drawable.IntrinsicWidth;
                 }
 
-                float thumb1Width               = imageWidth * scale;
                 float thumb1Height              = imageHeight * scale;
 
                 float thumbTranslateY           = (imageViewHeight - thumb1Height) * 0.5f;

@@ -55,8 +55,7 @@ namespace welmetro.vissengids.droid.UI.Helpers
         private static Color GetColor(int color)
         {
             var c = "#" + Integer.ToHexString(color);
-            var parse = Color.ParseColor(c);
-            return parse;
+            return Color.ParseColor(c);
         }
 
         private void Add(string text, Typeface typeface, Color color, bool underline, Action action)
