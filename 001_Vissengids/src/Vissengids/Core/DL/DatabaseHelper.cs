@@ -20,7 +20,7 @@ namespace Vissengids.Core.DL
         public static async Task CheckObservations()
         {
             var observationVersion = CrossSettings.Current.GetValueOrDefault("ObservationVersion", 0, "Settings.dat");
-            if (observationVersion < 1) {
+            if (observationVersion < Constants.ObservationVersion) {
                 await Modules.Load(typeof(DatabaseHelper).Assembly, typeof(Database));
 
                 if (Cache.GetItems<Observation>().Any())
@@ -30,14 +30,14 @@ namespace Vissengids.Core.DL
 
                 await Modules.Unload(typeof(Database));
 
-                CrossSettings.Current.AddOrUpdateValue("ObservationVersion", 1, "Settings.dat");
+                CrossSettings.Current.AddOrUpdateValue("ObservationVersion", Constants.ObservationVersion, "Settings.dat");
             }
         }
 
         public static async Task MigrateDatabase()
         {
             var version = CrossSettings.Current.GetValueOrDefault("Version", 0, "Settings.dat");
-            if (version < 5) {
+            if (version < Constants.DatabaseVersion) {
                 // Load database
                 await Modules.Load(typeof(DatabaseHelper).Assembly, typeof(Database));
 
@@ -70,7 +70,7 @@ namespace Vissengids.Core.DL
                     Database.SaveItems(observations, false);
                 }
 
-                CrossSettings.Current.AddOrUpdateValue("Version", 5, "Settings.dat");
+                CrossSettings.Current.AddOrUpdateValue("Version", Constants.DatabaseVersion, "Settings.dat");
             }
         }
 
@@ -78,18 +78,18 @@ namespace Vissengids.Core.DL
         {
             try {
                 var path = DatabasePlatform.GetPath(typeof(DatabaseHelper).Assembly);
-                var folder = path.Substring(0, path.Length - "Vissengids.db3".Length);
+                var folder = path.Substring(0, path.Length - Constants.DatabaseName.Length);
 
                 var existing = await FileSystem.Current.GetFileFromPathAsync(path);
                 if (existing == null || force) {
                     // Load embedded database
-                    var bts = Zaldenia.Core.Common.ModulesUtils.GetEmbeddedResourceToByte("Vissengids.db3", typeof(DatabaseHelper).Assembly.FullName);
+                    var bts = Zaldenia.Core.Common.ModulesUtils.GetEmbeddedResourceToByte(Constants.DatabaseName, typeof(DatabaseHelper).Assembly.FullName);
 
                     // Get folder
                     var storage = await FileSystem.Current.GetFolderFromPathAsync(folder);
 
                     // Write new client database
-                    var file = await storage.CreateFileAsync("Vissengids.db3", CreationCollisionOption.ReplaceExisting);
+                    var file = await storage.CreateFileAsync(Constants.DatabaseName, CreationCollisionOption.ReplaceExisting);
                     using (var original = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite)) {
                         original.Write(bts, 0, bts.Length);
                     }

@@ -96,8 +96,8 @@ namespace Vissengids.Core.ViewModels.Observations
             try
             {
                 string fileName = Guid.NewGuid() + ".jpg";
-                var qq = await ApiParser.Instance.Observe(fileName, ImageBytes, Location);
-                var observation = qq.First();
+                var observations = await ApiParser.Instance.Observe(fileName, ImageBytes, Location);
+                var observation = observations.First();
 
                 // Save observation
                 Cache.SaveItem(observation);
@@ -178,7 +178,7 @@ namespace Vissengids.Core.ViewModels.Observations
                     GpsController.Instance.Stop(GpsController.Instance.CurrentViewModel);
                 }
                 GpsController.Instance.Start(this, GpsType.HighAccuracy);
-                await Task.Delay(15000);
+                await Task.Delay(Constants.FetchTimeOut);
 
                 // update ui
                 LocationFetched?.Invoke(this, EventArgs.Empty);

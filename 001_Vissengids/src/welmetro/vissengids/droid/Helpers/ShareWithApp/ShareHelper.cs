@@ -16,11 +16,11 @@ namespace welmetro.vissengids.droid.Helpers.ShareWithApp
             Java.IO.File file = null;
             Location location = null;
 
-            if ((uri != null))
+            if (uri != null)
             {
                 string extension = GetExtension(activity, uri);
 
-                file = new Java.IO.File(activity.CacheDir, $"Vissengids_TempImageName.{extension}");
+                file = new Java.IO.File(activity.CacheDir, $"{Vissengids.Core.Constants.ImageName}.{extension}");
 
                 byte[] bytes;
                 using (var input = activity.ContentResolver.OpenInputStream(uri))
