@@ -204,11 +204,7 @@ namespace welmetro.vissengids.droid.UI.Elements
 
                 float scale             = 1;
 
-                if (imageWidth < imageViewWidth)
-                {
-                    scale = (float)_image.Width / _image.Drawable.IntrinsicWidth;
-                }
-                else if (imageWidth > imageViewWidth)
+                if (imageWidth != imageViewWidth)
                 {
                     scale = (float)_image.Width / _image.Drawable.IntrinsicWidth;
                 }
